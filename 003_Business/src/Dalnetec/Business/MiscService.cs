@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using Dalnetec.Model;
+
+
+namespace Dalnetec.Business
+{
+    // 杂项方法
+    public static class MiscService
+    {
+        /// <summary>
+        /// Groups with no items still appear with an empty Items list. Items whose
+        /// PermissionGroupId matches no group in this system are dropped. Output follows the group
+        /// order from the provider.
+        /// </summary>
+        public static List<PermissionGroupItemsModel> GetPermissionGroupItemsBySystemId(Guid systemId)
+        {
+            List<PermissionGroupItemsModel> groupItemsLIST = new List<PermissionGroupItemsModel>();
+            // Two remote calls in all, instead of one per group; matching is then done in memory.
+            List<PermissionGroupModel> groupLIST = PermissionGroupService.GetAllBySystemId(systemId);
+            List<PermissionItemModel> itemLIST = PermissionItemService.GetAllBySystemId(systemId);
+            foreach (PermissionGroupModel group in groupLIST) {
+                PermissionGroupItemsModel groupItems = new PermissionGroupItemsModel() {
+                    Group = group
+                };
+                foreach (PermissionItemModel item in itemLIST) {
+                    if (item.PermissionGroupId == group.Id) {
+                        // Items is assumed to be created by the PermissionGroupItemsModel
+                        // constructor, since it is added to straight away.
+                        groupItems.Items.Add(item);
+                    }
+                }
+                groupItemsLIST.Add(groupItems);
+            }
+            return groupItemsLIST;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace DALNETEC.Core.Models
+{
+    /// <summary>
+    /// Stored as a byte. Reordering the members changes the stored values.
+    /// </summary>
+    [Serializable]
+    public enum UserGender : byte
+    {
+        Female,
+
+        Male
+    }
+}
