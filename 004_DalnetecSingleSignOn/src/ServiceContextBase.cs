@@ -10,7 +10,6 @@ using KudySharp.Web;
 using KudySharp.Web.Mtv;
 using KudySharp.Utility;
 using KudySharp.Frameworks.WcfModuleFramework;
-using Dalnetec.UserApiModule;
 using Dalnetec.Model;
 using Dalnetec.Utility;
 using Dalnetec.Zenvivo;

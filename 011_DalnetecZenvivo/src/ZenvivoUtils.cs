@@ -2,7 +2,7 @@ using System;
 
 using KudySharp.Frameworks.WcfModuleFramework;
 
-using Dalnetec.Utility.LogManager;
+using static Dalnetec.Utility.LogManager;
 
 namespace Dalnetec.Zenvivo
 {

@@ -2,7 +2,7 @@ using System;
 using Dalnetec.IDataProvider;
 using Dalnetec.Data;
 using Dalnetec.Model;
-using Dalnetec.Utility.LogManager;
+using static Dalnetec.Utility.LogManager;
 using Dalnetec.Utility;
 namespace Dalnetec.Zenvivo
 {

@@ -1,7 +1,6 @@
 using Dalnetec.Data;
 using Dalnetec.Zenvivo;
 using Dalnetec.IDataProvider;
-using Dalnetec.ZenvivoService;
 using Dalnetec.Utility;
 
 namespace Dalnetec.Zenvivo

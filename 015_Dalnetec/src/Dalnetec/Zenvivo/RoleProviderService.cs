@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using Dalnetec.Data;
 using Dalnetec.IDataProvider;
-using Dalnetec.ZenvivoService;
 using Dalnetec.Model;
 using Dalnetec.Utility;
-using Dalnetec.Utility.Extensions;
-using Dalnetec.Utility.LogManager;
+using static Dalnetec.Utility.LogManager;
 
 namespace Dalnetec.Zenvivo
 {

@@ -110,7 +110,7 @@ namespace Dalnetec.Zenvivo
                 DalnetecChannelContext.Current.ReturnMessage = "用户不存在。";
                 return false;
             }
-            if (user.Status != UserStatus.Enabled)
+            if (user.Status != UserStatus.Natural)
             {
                 DalnetecChannelContext.Current.ReturnMessage = "用户已被禁用。";
                 return false;
@@ -170,7 +170,7 @@ namespace Dalnetec.Zenvivo
                     Code = p.Code,
                     DisplayName = p.DisplayName,
                     DisplayStyle = p.DisplayStyle,
-                    Value = p.DisplayStyle == PermissionItemDisplayStyle.Boolean ? "false" : String.Empty,
+                    Value = p.DisplayStyle == PermissionItemDisplayStyle.CheckBox ? "false" : String.Empty,
                 });
             }
 
@@ -220,7 +220,7 @@ namespace Dalnetec.Zenvivo
                     string tempString;
                     switch (permValue.DisplayStyle)
                     {
-                        case PermissionItemDisplayStyle.Boolean:
+                        case PermissionItemDisplayStyle.CheckBox:
                             {
                                 if (!KudySharp.Utility.Utils.StringToBool(permValue.Value, false))
                                 {
@@ -228,8 +228,8 @@ namespace Dalnetec.Zenvivo
                                 }
                             }
                             break;
-                        case PermissionItemDisplayStyle.Text:
-                        case PermissionItemDisplayStyle.Number:
+                        case PermissionItemDisplayStyle.TextBox:
+                        case PermissionItemDisplayStyle.DropDownList:
                             {
                                 if (permValue.Value.IsNullOrTrimedEmpty())
                                 {
@@ -237,7 +237,7 @@ namespace Dalnetec.Zenvivo
                                 }
                             }
                             break;
-                        case PermissionItemDisplayStyle.Collection:
+                        case PermissionItemDisplayStyle.TreeView:
                             {
                                 var toSave = new HashSet<string>();
                                 permValue.Value.Split(',').ForEach(s =>

@@ -1,0 +1,10 @@
+#!/usr/bin/env bash
+# 构建并运行全部测试（README 的测试命令）
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+
+dotnet build tests/Dalnetec.Tests/Dalnetec.Tests.csproj -c Release -nologo -v q
+runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+cd tests/Dalnetec.Tests/bin/Release
+mono "$runner" Dalnetec.Tests.dll -parallel none
