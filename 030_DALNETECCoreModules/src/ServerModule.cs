@@ -1,11 +1,14 @@
 namespace DALNETEC.Core.Modules
 {
-    using KudySharp.Frameworks.ModuleFramework;
+    using KudySharp.Frameworks.WcfModuleFramework;
     using System.ServiceModel;
+    using Dalnetec.Zenvivo;
 
-    [Module(ServiceName="ServerService", ServiceDescription="提供主数据管理系统的服务器信息相关接口服务")]
-    public class ServerModule : ModuleBase<ServerModule, IServerService, ServerService>
+    public class ServerModule : DalnetecModuleBase<IServerService, ServerService>
     {
+        public override string ServiceName { get { return "ServerService"; } }
+        public override string ServiceDescription { get { return "提供主数据管理系统的服务器信息相关接口服务"; } }
+
         public override string Token
         {
             get
@@ -21,11 +24,11 @@ namespace DALNETEC.Core.Modules
         {
             // Sets the reply message to the service name, so callers can tell which module
             // answered.
-            ChannelContext.Current.ReturnMessage = "ServerService";
+            DalnetecChannelContext.Current.ReturnMessage = "ServerService";
             // Format is uid, then "info:", the caller's text, a space and local server time; a uid
             // of "u1" and info "ping" gives "u1info:ping 10:00..." with no separator before
             // "info:".
-            return ChannelContext.Current["uid"] + "info:" + info + " " + System.DateTime.Now.ToString();
+            return DalnetecChannelContext.Current["uid"] + "info:" + info + " " + System.DateTime.Now.ToString();
         }
     }
 

@@ -33,7 +33,7 @@ namespace Dalnetec.Business
         public static string ToText(this UserStatus status)
         {
             switch (status) {
-                case UserStatus.Normal: return "正常";
+                case UserStatus.Natural: return "正常";
                 case UserStatus.Disabled: return "禁用";
                 default: throw new Exception("Wrong value of UserStatus.");
             }
@@ -46,9 +46,9 @@ namespace Dalnetec.Business
         public static string ToText(this PermissionItemDisplayStyle displayStyle)
         {
             switch (displayStyle) {
-                case PermissionItemDisplayStyle.RadioButton: return "单选框";
+                case PermissionItemDisplayStyle.CheckBox: return "单选框";
                 case PermissionItemDisplayStyle.TextBox: return "文本框";
-                case PermissionItemDisplayStyle.DropdownList: return "下拉框";
+                case PermissionItemDisplayStyle.DropDownList: return "下拉框";
                 case PermissionItemDisplayStyle.TreeView: return "树视图";
                 default: throw new Exception("Wrong value of PermissionItemDisplayStyle.");
             }
@@ -155,7 +155,7 @@ namespace Dalnetec.Business
         {
             return new List<SelectListItem>() {
                 new SelectListItem("不限", ""),
-                new SelectListItem(UserStatus.Normal.ToText(), UserStatus.Normal.ToString()),
+                new SelectListItem(UserStatus.Natural.ToText(), UserStatus.Natural.ToString()),
                 new SelectListItem(UserStatus.Disabled.ToText(), UserStatus.Disabled.ToString())
             }.ToSelectList();
         }
@@ -163,7 +163,7 @@ namespace Dalnetec.Business
         public static SelectList GetUserStatusSelectList(object selectedValue)
         {
             return new List<SelectListItem>() {
-                new SelectListItem(UserStatus.Normal.ToText(), UserStatus.Normal.ToString()),
+                new SelectListItem(UserStatus.Natural.ToText(), UserStatus.Natural.ToString()),
                 new SelectListItem(UserStatus.Disabled.ToText(), UserStatus.Disabled.ToString())
             }.ToSelectList(selectedValue);
         }
@@ -190,9 +190,9 @@ namespace Dalnetec.Business
         public static SelectList GetPermissionItemDisplayStyleSelectList(object selectedValue)
         {
             return new List<SelectListItem>() {
-                new SelectListItem(PermissionItemDisplayStyle.RadioButton.ToText(), PermissionItemDisplayStyle.RadioButton.ToString()),
+                new SelectListItem(PermissionItemDisplayStyle.CheckBox.ToText(), PermissionItemDisplayStyle.CheckBox.ToString()),
                 new SelectListItem(PermissionItemDisplayStyle.TextBox.ToText(), PermissionItemDisplayStyle.TextBox.ToString()),
-                new SelectListItem(PermissionItemDisplayStyle.DropdownList.ToText(), PermissionItemDisplayStyle.DropdownList.ToString()),
+                new SelectListItem(PermissionItemDisplayStyle.DropDownList.ToText(), PermissionItemDisplayStyle.DropDownList.ToString()),
                 new SelectListItem(PermissionItemDisplayStyle.TreeView.ToText(), PermissionItemDisplayStyle.TreeView.ToString())
             }.ToSelectList(selectedValue);
         }
@@ -209,9 +209,9 @@ namespace Dalnetec.Business
         public static List<PermissionItemModel> GetOrderedItems(this PermissionGroupItemsModel permissionGroupItems)
         {
             // 为了HTML格式一致，按照以下固定顺序进行排序
-            return GetItemsByDisplayStyle(permissionGroupItems, PermissionItemDisplayStyle.RadioButton)
+            return GetItemsByDisplayStyle(permissionGroupItems, PermissionItemDisplayStyle.CheckBox)
                 .Union(GetItemsByDisplayStyle(permissionGroupItems, PermissionItemDisplayStyle.TextBox))
-                .Union(GetItemsByDisplayStyle(permissionGroupItems, PermissionItemDisplayStyle.DropdownList))
+                .Union(GetItemsByDisplayStyle(permissionGroupItems, PermissionItemDisplayStyle.DropDownList))
                 .Union(GetItemsByDisplayStyle(permissionGroupItems, PermissionItemDisplayStyle.TreeView))
                 .ToList();
         }

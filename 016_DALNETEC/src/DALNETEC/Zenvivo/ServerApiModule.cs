@@ -46,6 +46,10 @@ namespace Dalnetec.Zenvivo
             }
         }
 
+        public override KudySharp.Frameworks.WcfModuleFramework.IChannelVerifier ChannelVerifier => _apiChannelVerifier;
+
+        private static readonly DalnetecApiChannelVerifier _apiChannelVerifier = new DalnetecApiChannelVerifier();
+
         #endregion
     }
 }

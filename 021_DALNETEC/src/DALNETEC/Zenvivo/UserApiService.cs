@@ -295,5 +295,7 @@ namespace Dalnetec.Zenvivo
         public override string Token { get { return "YOUR_MODULE_TOKEN"; } }
         public override string ServiceName { get { return "UserApiService"; } }
         public override string ServiceDescription { get { return "提供主数据管理系统的用户相关接口服务"; } }
+        public override KudySharp.Frameworks.WcfModuleFramework.IChannelVerifier ChannelVerifier => _apiChannelVerifier;
+        private static readonly DalnetecApiChannelVerifier _apiChannelVerifier = new DalnetecApiChannelVerifier();
     }
 }

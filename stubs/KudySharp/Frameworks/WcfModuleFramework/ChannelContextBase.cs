@@ -60,7 +60,7 @@ namespace KudySharp.Frameworks.WcfModuleFramework
         protected abstract string ContextHeaderNamespace { get; }
 
         /// <summary>A missing key gives null; setting null removes the key.</summary>
-        protected object this[string key]
+        public object this[string key]
         {
             get
             {

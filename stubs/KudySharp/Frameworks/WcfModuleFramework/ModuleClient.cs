@@ -1,6 +1,5 @@
 // 代替 KudySharp 框架的 ModuleClient（无包源提供）：只含项目调用到的成员，行为按调用方推定。
 using System;
-using System.Collections.Concurrent;
 using System.ServiceModel;
 
 namespace KudySharp.Frameworks.WcfModuleFramework
@@ -13,8 +12,6 @@ namespace KudySharp.Frameworks.WcfModuleFramework
     /// </summary>
     public static class ModuleClient
     {
-        private static readonly ConcurrentDictionary<string, ChannelFactory> factories = new ConcurrentDictionary<string, ChannelFactory>();
-
         /// <param name="routingServers">Accepted and ignored (calls go straight to server:port).</param>
         public static void CreateChannel<TModule, TChannel>(string server, int port, Action<TChannel> action, params string[] routingServers)
             where TModule : IModule, new()
@@ -33,34 +30,26 @@ namespace KudySharp.Frameworks.WcfModuleFramework
                 throw new InvalidOperationException(typeof(TModule).FullName + " does not derive from ModuleBase.");
             }
 
-            var factory = GetFactory<TChannel>(binding, $"http://{server}:{port}/{module.ServiceName}");
+            // One factory per call: on Mono, aborting a faulted channel disposes its factory's transport.
+            var factory = new ChannelFactory<TChannel>(ModuleBinding.Create(), new EndpointAddress($"http://{server}:{port}/{module.ServiceName}"));
+            factory.Endpoint.Behaviors.Add(binding.CreateContextBehavior(null));
             binding.ClearReturnMessage();
-            var proxy = factory.CreateChannel();
-            var channel = (IClientChannel)proxy;
+            IClientChannel channel = null;
             try
             {
+                var proxy = factory.CreateChannel();
+                channel = (IClientChannel)proxy;
                 var result = action(proxy);
                 channel.Close();
+                factory.Close();
                 return result;
             }
             catch
             {
-                channel.Abort();
+                channel?.Abort();
+                factory.Abort();
                 throw;
             }
-        }
-
-        private static ChannelFactory<TChannel> GetFactory<TChannel>(IModuleBinding binding, string address)
-        {
-            string key = typeof(TChannel).AssemblyQualifiedName + "|" + address;
-            if (factories.TryGetValue(key, out ChannelFactory cached) && cached.State != CommunicationState.Faulted && cached.State != CommunicationState.Closed)
-            {
-                return (ChannelFactory<TChannel>)cached;
-            }
-            var factory = new ChannelFactory<TChannel>(ModuleBinding.Create(), new EndpointAddress(address));
-            factory.Endpoint.Behaviors.Add(binding.CreateContextBehavior(null));
-            factories[key] = factory;
-            return factory;
         }
     }
 }

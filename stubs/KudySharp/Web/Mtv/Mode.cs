@@ -97,7 +97,7 @@ namespace KudySharp.Web.Mtv
             if (!BeginResult()) return null;
             Model = model;
             httpContext.Items[ItemKey] = this;
-            httpContext.Response.ContentType = "text/html";
+            SetContentType("text/html");
             httpContext.Server.Execute("~/ThemeViews/" + MtvFramework.Theme + "/" + ModeName + "/" + ActionName + ".aspx");
             return null;
         }
@@ -107,7 +107,7 @@ namespace KudySharp.Web.Mtv
         {
             if (!BeginResult()) return null;
             var text = data as string ?? JsonConvert.SerializeObject(data);
-            httpContext.Response.ContentType = "application/json";
+            SetContentType("application/json");
             httpContext.Response.Write(text);
             return null;
         }
@@ -127,7 +127,7 @@ namespace KudySharp.Web.Mtv
         public object TextResult(string text)
         {
             if (!BeginResult()) return null;
-            httpContext.Response.ContentType = "text/html";
+            SetContentType("text/html");
             httpContext.Response.Write(text);
             return null;
         }
@@ -144,6 +144,13 @@ namespace KudySharp.Web.Mtv
         {
             if (!BeginResult()) return;
             httpContext.Response.Redirect(url, false);
+        }
+
+        // Mono leaves the charset out of Content-Type unless it is set.
+        private void SetContentType(string contentType)
+        {
+            httpContext.Response.ContentType = contentType;
+            httpContext.Response.Charset = httpContext.Response.ContentEncoding.WebName;
         }
 
         private bool BeginResult()

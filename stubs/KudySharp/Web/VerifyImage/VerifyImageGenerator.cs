@@ -28,10 +28,10 @@ namespace KudySharp.Utility.VerifyImage
                 code[i] = Chars[Next(Chars.Length)];
             var text = new string(code);
 
-            const int width = 90, height = 32;
+            const int width = 100, height = 36;
             using (var bitmap = new Bitmap(width, height))
             using (var g = Graphics.FromImage(bitmap))
-            using (var font = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (var font = new Font(FontFamily.GenericSansSerif, 20, FontStyle.Bold, GraphicsUnit.Pixel))
             {
                 g.SmoothingMode = SmoothingMode.AntiAlias;
                 g.Clear(Color.White);
@@ -47,7 +47,7 @@ namespace KudySharp.Utility.VerifyImage
                     using (var brush = new SolidBrush(RandomColor(0, 120)))
                     {
                         var state = g.Save();
-                        g.TranslateTransform(8 + i * 20, 6 + Next(6));
+                        g.TranslateTransform(8 + i * 22, 5 + Next(6));
                         g.RotateTransform(Next(31) - 15);
                         g.DrawString(text[i].ToString(), font, brush, 0, 0);
                         g.Restore(state);

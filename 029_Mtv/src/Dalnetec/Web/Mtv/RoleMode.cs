@@ -26,7 +26,7 @@ namespace Dalnetec.Web.Mtv
 
             // Both permissions are needed to see a system's roles; failing either yields an empty
             // list.
-            if (IsCheckBoxPermissionInvalid("vew_role") || IsTreeViewPermissionInvalid("manage_role_scope", systemId))
+            if (IsCheckBoxPermissionInvalid("view_role") || IsTreeViewPermissionInvalid("manage_role_scope", systemId))
             {
                 SetTip("没有权限！");
                 models = new List<RoleModel>();
@@ -176,7 +176,7 @@ namespace Dalnetec.Web.Mtv
 
             var roleModels = RoleService.GetAllBySystemId(systemId).ToList();
 
-            ViewData["systemId"] = systemId.GetSystemSelectList();
+            ViewData["systemId"] = HtmlUtils.GetSystemSelectList(systemId);
             ViewData["roleId"] = roleModels.ToSelectList("Id", "Name", roleId);
             // Flags drive empty-state messages; they stay false while no system is chosen.
             ViewData["NoSystemRoles"] = (systemId != Guid.Empty && RoleService.GetAllBySystemId(systemId).Count == 0);
