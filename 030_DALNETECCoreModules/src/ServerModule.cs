@@ -13,7 +13,7 @@ namespace DALNETEC.Core.Modules
         {
             get
             {
-                return "YOUR_MODULE_TOKEN";
+                return "8638f799fd990a10e6deea1c595521b82a12f38839383638454637363734";
             }
         }
     }

@@ -1,8 +1,9 @@
 // 代替 KudySharp 框架的 IPagedList / PagedList（无包源提供）：只含项目调用到的成员，行为按调用方推定。
 // PagedList<T> 经 WCF（DataContractSerializer）传输：[DataContract] 类，保存本页数据（Items）与
 // PageSize、PageIndex、RecordCount（PageCount 由它们算出）。服务契约的返回类型写成 IPagedList<T> 时，
-// 序列化器把接口当作 object，因此 PagedList<T> 必须是该操作的已知类型（ServiceKnownType 或
-// OperationDescription.KnownTypes）。页码从 1 开始。
+// 序列化器把接口当作 object，因此 PagedList<T> 必须是该操作的已知类型：在 Mono 上由
+// PagedListServiceKnownTypes.Apply 在服务端和客户端的契约上补上（[ServiceKnownType] 在 Mono 上无效）。
+// 页码从 1 开始。
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -11,7 +11,7 @@ namespace Dalnetec.Zenvivo
         {
             get
             {
-                return "YOUR_MODULE_TOKEN";
+                return "fd334edc5a021ef42d431fe8c9d78a6321769cb431323444453444434535";
             }
         }
 

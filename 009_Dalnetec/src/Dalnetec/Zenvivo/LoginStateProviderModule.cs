@@ -13,7 +13,7 @@ namespace Dalnetec.Zenvivo
         {
             get
             {
-                return "dcf6b4136bbcc924960ba2cebfce82e23411e80134443442334144303343";
+                return "e2996a70aa60bf4c52c79f06a78213da8ef8884237413641324237433046";
             }
         }
         #endregion Token

@@ -19,7 +19,7 @@ namespace Dalnetec.Zenvivo
     {
         public override string Token
         {
-            get { return "MODULE_TOKEN_PLACEHOLDER"; }
+            get { return "ea65a09a237c15a7ccdfb8058ec783c408201f4e34354141394441454132"; }
         }
 
         public override string ServiceName

@@ -13,7 +13,7 @@ namespace Dalnetec.Zenvivo
         /// service.
         /// </summary>
         public override string Token
-            => "YOUR_MODULE_TOKEN";
+            => "9212b697c97e2597d35ff44b6ea29359f0e8b90238303036454630443146";
 
         public override string ServiceName
             => "PermissionGroupProviderService";

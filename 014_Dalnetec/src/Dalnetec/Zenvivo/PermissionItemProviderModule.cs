@@ -12,7 +12,7 @@ namespace Dalnetec.Zenvivo
     {
         public override string Token
         {
-            get { return @"<MODULE_TOKEN>"; }
+            get { return @"a20ca4d82ff6b84e50e8fc8239c2022c4409fbbe44323633463835464533"; }
         }
         public override string ServiceName
         {

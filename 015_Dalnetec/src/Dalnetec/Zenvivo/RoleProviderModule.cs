@@ -16,7 +16,7 @@ namespace Dalnetec.Zenvivo
             {
                 // This token string is returned as is, and the base class reads it through this
                 // override.
-                return "YOUR_MODULE_TOKEN";
+                return "f640a6deda22e6f37d1f957ef9ac390b1155e54137443245413839394531";
             }
         }
         public override string ServiceName

@@ -18,7 +18,7 @@ namespace Dalnetec.Zenvivo
             // identity for it.
             get
             {
-                return "b9b460ccac785675a0241b2c5a6a2224abda559844454438424535333337";
+                return "9c9b9df2071362dbf9576543bcec2a244065968730453644303130443737";
             }
         }
 

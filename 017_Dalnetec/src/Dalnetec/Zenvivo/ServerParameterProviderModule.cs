@@ -13,7 +13,7 @@ namespace Dalnetec.Zenvivo
         public override string Token
         {
             // Fixed token string; keep it unchanged so the module keeps the same identity.
-            get { return "7955ebbc7ccf3e1259a0e0d36d68f50ceee54d4d41373636364538433146"; } 
+            get { return "9d9e38ecc68ab29d1fbe7b2c2efcbe4559cea57644464545464544453338"; } 
 		}
 		
 		public override string ServiceName

@@ -104,7 +104,7 @@ namespace Dalnetec.Zenvivo
             {
                 // The module registers under this fixed token, so changing it changes the
                 // registration key.
-                return "2222b10bbc34f78739e4c538cf6d2af6a43d10b031313346383245354636";
+                return "51414459179af36ecab0f03f2c8d8286ea9d17e746443234334141443135";
             }
         }
 

@@ -12,7 +12,7 @@ namespace Dalnetec.Zenvivo
     public sealed class SystemProviderModule :
         DalnetecProviderModuleBase<ISystemProvider, SystemProviderService>
     {
-        public override string Token => "4a4b39332dba293a7cadad6d1a5d3ab090baff6444333932333532444439";
+        public override string Token => "24370994c5d220d6f8a1948f2770e0599aa950f230433031434330333735";
         /// <summary>
         /// nameof keeps this in step if the service class is renamed.
         /// </summary>

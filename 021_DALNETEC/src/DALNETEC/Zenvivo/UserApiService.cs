@@ -292,7 +292,7 @@ namespace Dalnetec.Zenvivo
 
     public sealed class UserApiModule : DalnetecModuleBase<IUserApiService, UserApiService>
     {
-        public override string Token { get { return "YOUR_MODULE_TOKEN"; } }
+        public override string Token { get { return "63cc084dc5977355d9fd05811d1184afde00d82445343643453139423038"; } }
         public override string ServiceName { get { return "UserApiService"; } }
         public override string ServiceDescription { get { return "提供主数据管理系统的用户相关接口服务"; } }
         public override KudySharp.Frameworks.WcfModuleFramework.IChannelVerifier ChannelVerifier => _apiChannelVerifier;

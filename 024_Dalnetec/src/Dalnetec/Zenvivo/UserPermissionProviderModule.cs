@@ -12,7 +12,7 @@ namespace Dalnetec.Zenvivo
     /// </summary>
     public sealed class UserPermissionProviderModule : DalnetecProviderModuleBase<IUserPermissionProvider, UserPermissionProviderService>
     {
-        public override string Token => "YOUR_MODULE_TOKEN";
+        public override string Token => "89fbfe5fc86b313e7e81c6870a676617edbc8c5942333336414332423836";
 
         public override string ServiceName => "UserPermissionProviderService";
     }

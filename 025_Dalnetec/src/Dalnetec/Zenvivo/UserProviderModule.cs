@@ -12,7 +12,7 @@ namespace Dalnetec.Zenvivo
         {
             get
             {
-                return "YOUR_MODULE_TOKEN";
+                return "1011d10b2361997148f3765fb167e739a4e285ca33414446324338384241";
             }
         }
         public override string ServiceName

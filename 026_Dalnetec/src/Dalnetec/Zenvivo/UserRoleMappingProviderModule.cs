@@ -5,7 +5,7 @@ namespace Dalnetec.Zenvivo
 {
     public sealed class UserRoleMappingProviderModule : DalnetecProviderModuleBase<IUserRoleMappingProvider, UserRoleMappingProviderService>
     {
-        public override string Token => "f220347532b44f07846c8f329d7164e7d4ce6fc643374436443746453635";
+        public override string Token => "c5e2ccd10ad96b2249779a6362c2f1efdaf1b5c239324132383742453836";
 
         public override string ServiceName => "UserRoleMappingProviderService";
     }

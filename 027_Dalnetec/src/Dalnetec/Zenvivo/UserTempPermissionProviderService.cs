@@ -46,7 +46,7 @@ namespace Dalnetec.Zenvivo
     {
         public override string Token
         {
-            get { return "YOUR_MODULE_TOKEN"; }
+            get { return "10dabafb805c53d89d6bd2f15681fde83ee67b9841414242333144333632"; }
         }
         public override string ServiceName
         {
