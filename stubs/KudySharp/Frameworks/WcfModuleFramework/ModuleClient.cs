@@ -32,6 +32,7 @@ namespace KudySharp.Frameworks.WcfModuleFramework
 
             // One factory per call: on Mono, aborting a faulted channel disposes its factory's transport.
             var factory = new ChannelFactory<TChannel>(ModuleBinding.Create(), new EndpointAddress($"http://{server}:{port}/{module.ServiceName}"));
+            KudySharp.Utility.PagedListServiceKnownTypes.Apply(factory.Endpoint.Contract);
             factory.Endpoint.Behaviors.Add(binding.CreateContextBehavior(null));
             binding.ClearReturnMessage();
             IClientChannel channel = null;

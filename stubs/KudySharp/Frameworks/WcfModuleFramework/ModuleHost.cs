@@ -54,6 +54,7 @@ namespace KudySharp.Frameworks.WcfModuleFramework
                 var address = new Uri($"http://{ports.GetHost(module.ServiceName)}:{ports.GetPort(module.ServiceName)}/{module.ServiceName}");
                 var host = new ServiceHost(binding.ServiceType, address);
                 var endpoint = host.AddServiceEndpoint(binding.ContractType, ModuleBinding.Create(), "");
+                KudySharp.Utility.PagedListServiceKnownTypes.Apply(endpoint.Contract);
                 endpoint.Behaviors.Add(binding.CreateContextBehavior(module));
                 host.Open();
                 hosts.Add(host);

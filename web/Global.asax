@@ -1,0 +1,1 @@
+<%@ Application Language="C#" Inherits="Dalnetec.Web.Global" %>
