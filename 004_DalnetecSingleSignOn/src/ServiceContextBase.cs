@@ -181,7 +181,7 @@ namespace Dalnetec.SingleSignOn
                     }
                 }
 
-                return user as LoginedUserModel;
+                return (user as LoginedUserModel) ?? this.NullUser;
             }
         }
 
