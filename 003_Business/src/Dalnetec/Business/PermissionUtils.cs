@@ -84,8 +84,8 @@ namespace Dalnetec.Business
         }
 
         /// <summary>
-        /// With no URL, the data is an empty JSON array; otherwise it is fetched over HTTP and the
-        /// constant data is not used.
+        /// With no URL, the data is the constant data (an empty JSON array when that is empty too);
+        /// otherwise it is fetched over HTTP and the constant data is not used.
         /// </summary>
         public static T ParsePermissionControlJsonData<T>(Mode mode, Guid systemId, PermissionItemModel permissionItem) where T : class, new()
         {
@@ -95,7 +95,7 @@ namespace Dalnetec.Business
 
             if (string.IsNullOrEmpty(jsonDataUrl))
             {
-                jsonData = "[]";
+                jsonData = jsonData.IsNullOrTrimedEmpty() ? "[]" : jsonData;
             }
             else
             {

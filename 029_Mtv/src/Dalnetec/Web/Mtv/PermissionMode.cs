@@ -150,7 +150,7 @@ namespace Dalnetec.Web.Mtv
             }
         }
 
-        [LoginRequired(true)]
+        [LoginRequired]
         [Action]
         public void EditItem(Guid id, Guid permissionGroupId, string code, string displayName
             , PermissionItemDisplayStyle displayStyle, string jsonDataUrl, string jsonDataConst)

@@ -29,7 +29,7 @@ namespace Dalnetec.Web.Mtv
         }
 
         [Action]
-        [LoginRequired]
+        [LoginRequired(true)]
         public object Add(Guid parentId, string name, bool isGroup)
         {
             if (this.IsCheckBoxPermissionInvalid("add_server")) return this.JsonCallbackResult(0, "没有权限！");

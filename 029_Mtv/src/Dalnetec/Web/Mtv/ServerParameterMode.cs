@@ -51,7 +51,7 @@ namespace Dalnetec.Web.Mtv
             }
             else if (serverId == Guid.Empty)
             {
-                return JsonCallbackResult(0, "请选择系统！");
+                return JsonCallbackResult(0, "请选择服务器！");
             }
             else if (name.IsNullOrTrimedEmpty())
             {

@@ -119,7 +119,7 @@ namespace Dalnetec.Web.Mtv
             UserModel user = new UserModel();
             if (IsCheckBoxPermissionInvalid("view_user"))
             {
-                TextResult("没有权限！");
+                return TextResult("没有权限！");
             }
             else user = UserService.GetById(id);
             return ViewResult(user);
