@@ -57,7 +57,7 @@ namespace Dalnetec.Tests
             var admin = Site.ApiLogin("admin", "admin123");
             Assert.NotNull(admin);
             Assert.Equal("admin", admin.Profile.UserName);
-            Assert.Equal("true", admin.Permissions["VIEW_USER"].Value);
+            Assert.Equal("true", admin.Permissions["view_user"].Value);
             Assert.Equal(Guid.Empty.ToString(), admin.Permissions["manage_role_scope"].Value);
             Assert.Equal(admin.Profile.PasswordSalt, P<IUserProvider>().GetById(admin.Profile.Id).PasswordSalt);
         }

@@ -12,9 +12,9 @@
 <h2>用户管理</h2>
 <form method="get" action="<%= Url.Action("List", "User") %>">
     用户 <input type="text" name="userName" value="<%: userName %>" />
-    性别 <select name="gender"><% foreach (var o in HtmlUtils.GetUserGenderSelectListForSearch()) { %><option value="<%: o.Value %>"<%= o.Value == gender ? " selected" : "" %>><%: o.Text %></option><% } %></select>
-    状态 <select name="status"><% foreach (var o in HtmlUtils.GetUserStatusSelectListForSearch()) { %><option value="<%: o.Value %>"<%= o.Value == status ? " selected" : "" %>><%: o.Text %></option><% } %></select>
-    每页 <select name="pageSize"><% foreach (var o in HtmlUtils.GetPageSizeSelectListForSearch()) { %><option value="<%: o.Value %>"<%= o.Value == list.PageSize.ToString() ? " selected" : "" %>><%: o.Text %></option><% } %></select>
+    性别 <select name="gender"><% foreach (var o in HtmlUtils.GetUserGenderSelectListForSearch()) { %><option value="<%: o.Value %>"<%= o.Value == gender ? " selected=\"selected\"" : "" %>><%: o.Text %></option><% } %></select>
+    状态 <select name="status"><% foreach (var o in HtmlUtils.GetUserStatusSelectListForSearch()) { %><option value="<%: o.Value %>"<%= o.Value == status ? " selected=\"selected\"" : "" %>><%: o.Text %></option><% } %></select>
+    每页 <select name="pageSize"><% foreach (var o in HtmlUtils.GetPageSizeSelectListForSearch()) { %><option value="<%: o.Value %>"<%= o.Value == list.PageSize.ToString() ? " selected=\"selected\"" : "" %>><%: o.Text %></option><% } %></select>
     <input type="submit" value="查询" />
 </form>
 <p>
