@@ -163,21 +163,21 @@ namespace Dalnetec.Web.Mtv
                 else
                 {
                     bool anyChanged = false;
-                    bool execResult = false;
+                    bool execResult = true;
                     List<object> addLogs = new List<object>();
                     List<object> deleteLogs = new List<object>();
                     foreach (Guid roleId in left)
                     {
                         if (rightRoles.Exists(role => role.Id == roleId)) continue;
                         anyChanged = true;
-                        execResult = UserRoleMappingService.Add(userId, roleId);
+                        execResult &= UserRoleMappingService.Add(userId, roleId);
                         addLogs.Add(new { UserId = userId, SystemId = systemId, RoleId = roleId });
                     }
                     foreach (RoleModel role in rightRoles)
                     {
                         if (left.ToList().Exists(roleId => roleId == role.Id)) continue;
                         anyChanged = true;
-                        execResult = UserRoleMappingService.DeleteByUserIdAndRoleId(userId, role.Id);
+                        execResult &= UserRoleMappingService.DeleteByUserIdAndRoleId(userId, role.Id);
                         deleteLogs.Add(new { UserId = userId, SystemId = systemId, RoleId = role.Id });
                     }
                     if (!anyChanged || (anyChanged && execResult))
