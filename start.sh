@@ -7,7 +7,7 @@ ROOT=$(pwd)
 mkdir -p "${1:-run}"
 RUN=$(cd "${1:-run}" && pwd)
 DB_PORT=13306; HOST_ADDRESS=127.0.0.1:12321; FASTCGI_PORT=19000; WEB_PORT=18080
-export MONO_IOMAP=all
+export MONO_IOMAP=all PATH="$PATH:/usr/sbin:/sbin"
 
 dotnet build build/Dalnetec.Host/Dalnetec.Host.csproj -c Release -nologo -v q
 dotnet build build/Dalnetec.Web/Dalnetec.Web.csproj -c Release -nologo -v q
