@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Dalnetec.Zenvivo;
 using Xunit;
+using static Dalnetec.Tests.ProviderTests;
 
 namespace Dalnetec.Tests
 {
@@ -13,11 +14,6 @@ namespace Dalnetec.Tests
     public class UserPagesTests
     {
         static readonly string Sys = Site.DalnetecSystemId.ToString();
-
-        static string NewName(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 12);
-        }
 
         static string Add(Site site, string userName, string password)
         {
@@ -55,7 +51,7 @@ namespace Dalnetec.Tests
         public void UserIsAddedEditedListedDisabledAndDeletedAndTheLogListsIt()
         {
             var admin = Site.SignIn("admin", "admin123");
-            string name = NewName("pu");
+            string name = "pu" + NewId();
             Assert.Contains("用户只能由3-18个字母、数字或下划线组成！", Add(admin, "a-b", "pw1"));
             Assert.Contains("密码不能包含空格符号！", Add(admin, name, "p w"));
             Assert.Contains("新增成功！", Add(admin, name, "pw1"));
@@ -90,7 +86,7 @@ namespace Dalnetec.Tests
         public void AccessPerSystemIsSavedAndSeenByTheUserApiLogin()
         {
             var admin = Site.SignIn("admin", "admin123");
-            string name = NewName("pa"), role = NewName("role");
+            string name = "pa" + NewId(), role = "role" + NewId();
             Assert.Contains("新增成功！", Add(admin, name, "pw1"));
             string id = UserId(admin, name);
             Assert.Contains("新增成功！", admin.Post("/Role/Add", "systemId", Sys, "name", role, "description", ""));

@@ -2,25 +2,13 @@ using System;
 using System.Linq;
 using Dalnetec.Data;
 using Dalnetec.IDataProvider;
-using Dalnetec.Model;
-using Dalnetec.Utility;
 using Xunit;
+using static Dalnetec.Tests.ProviderTests;
 
 namespace Dalnetec.Tests
 {
     public class WebTests
     {
-        /// <summary>
-        /// 直接在数据库里建一个没有任何权限的用户
-        /// </summary>
-        static string AddPlainUser(string password)
-        {
-            string userName = "web" + Guid.NewGuid().ToString("N").Substring(0, 10), hash, salt;
-            AppUtils.CreateUserPasswordAndSalt(password, out hash, out salt);
-            Assert.True(DataProviderManager.Get<IUserProvider>().Add(userName, hash, salt, UserGender.Male, "", "", "", UserStatus.Natural));
-            return userName;
-        }
-
         [Fact]
         public void LoginAsksForThePictureCodeFirst()
         {
@@ -52,7 +40,8 @@ namespace Dalnetec.Tests
         [Fact]
         public void EditPasswordChangesTheOwnPassword()
         {
-            string userName = AddPlainUser("old pass");
+            string userName = "web" + NewId();
+            AddUser(userName, "old pass");
             var site = Site.SignIn(userName, "old pass");
             Assert.Contains("两次新密码不一致！", site.Post("/Home/EditPassword", "password", "old pass", "newPassword", "new-1", "newPasswordConfirm", "new-2"));
             Assert.Contains("修改失败！原密码不正确。", site.Post("/Home/EditPassword", "password", "wrong", "newPassword", "new-1", "newPasswordConfirm", "new-1"));
@@ -79,7 +68,7 @@ namespace Dalnetec.Tests
             Assert.Contains("\"id\":\"" + Site.RdmSystemId + "\"", systems);
 
             var servers = DataProviderManager.Get<IServerProvider>();
-            string groupName = "grp" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string groupName = "grp" + NewId();
             Assert.True(servers.Add(Guid.Empty, groupName, true));
             var group = servers.GetAllGroupsByParentId(Guid.Empty).First(s => s.Name == groupName);
             Assert.True(servers.Add(group.Id, groupName + "-server", false));
