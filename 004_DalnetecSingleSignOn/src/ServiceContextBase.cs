@@ -71,10 +71,10 @@ namespace Dalnetec.SingleSignOn
                     {
                         using (var wc = new WebClient())
                         {
-                            ip = wc.DownloadString("http://www.coridc.com/ip");
+                            try { ip = wc.DownloadString("http://www.coridc.com/ip"); } catch { }
                             if (!Utils.IsIpAddress(ip))
                             {
-                                ip = wc.DownloadString("http://fw.qq.com/ipaddress");
+                                try { ip = wc.DownloadString("http://fw.qq.com/ipaddress"); } catch { }
                                 if (!Utils.IsIpAddress(ip))
                                 {
                                     var ipEntry = Dns.GetHostEntry(Dns.GetHostName());
@@ -165,6 +165,7 @@ namespace Dalnetec.SingleSignOn
                             }
                             catch
                             {
+                                return this.NullUser;
                             }
 
                             if (user != null)
@@ -407,7 +408,7 @@ namespace Dalnetec.SingleSignOn
         public T GetTextBoxPermissionValue<T>(string permissionCode, T defaultValue)
         {
             permissionCode.ThrowsIfNullOrEmpty("permissionCode");
-            var key = string.Format("___{0}_{1}", this.User.Profile.UserName, permissionCode);
+            var key = string.Format("___{0}_{1}_{2}_{3}", this.User.Profile.UserName, permissionCode, typeof(T).FullName, defaultValue);
 
             var ret = this.PermissionValueCache.Get(key, k =>
             {
@@ -428,7 +429,7 @@ namespace Dalnetec.SingleSignOn
         public T GetDropDownListPermissionValue<T>(string permissionCode, T defaultValue)
         {
             permissionCode.ThrowsIfNullOrEmpty("permissionCode");
-            var key = string.Format("___{0}_{1}", this.User.Profile.UserName, permissionCode);
+            var key = string.Format("___{0}_{1}_{2}_{3}", this.User.Profile.UserName, permissionCode, typeof(T).FullName, defaultValue);
 
             var ret = this.PermissionValueCache.Get(key, k =>
             {
@@ -450,7 +451,7 @@ namespace Dalnetec.SingleSignOn
         public List<T> GetTreeViewPermissionValue<T>(string permissionCode, Func<List<T>, List<T>> alterValues)
         {
             permissionCode.ThrowsIfNullOrEmpty("permissionCode");
-            var key = string.Format("___{0}_{1}_{2}", this.User.Profile.UserName, permissionCode, alterValues == null ? string.Empty : "alterValues");
+            var key = string.Format("___{0}_{1}_{2}", this.User.Profile.UserName, permissionCode, alterValues == null ? string.Empty : alterValues.Method.DeclaringType.FullName + "." + alterValues.Method.Name);
 
             var ret = this.PermissionValueCache.Get(key, k =>
             {

@@ -20,9 +20,13 @@ namespace Dalnetec.Data
 
             try
             {
-                // CreateInstance returns null when the type is missing, and the cast then yields
-                // null instead of throwing.
+                // CreateInstance returns null when the type is missing; that fails here like a
+                // load or cast failure, so no null provider is cached.
                 var obj = Assembly.Load(ZenvivoConfigs.Dalnetec_Db_Provider).CreateInstance(providerType);
+                if (obj == null)
+                {
+                    throw new TypeLoadException("Type " + providerType + " is not found.");
+                }
                 ret = (TProvider)obj;
             }
             catch (Exception ex)

@@ -332,7 +332,7 @@ namespace DALNETEC.Core.Modules
 		{
 			permissionCode.ThrowsIfNullOrEmpty("permissionCode");
 
-			string cacheKey = string.Format("{0}_{1}", this.User.Profile.UserName, permissionCode);
+			string cacheKey = string.Format("{0}_{1}_{2}_{3}", this.User.Profile.UserName, permissionCode, typeof(T).FullName, defaultValue);
 			var ret = this.PermissionValueCache.Get(cacheKey, key =>
 			{
 				var model = GetPermissionValue(permissionCode);
@@ -355,7 +355,7 @@ namespace DALNETEC.Core.Modules
 		{
 			permissionCode.ThrowsIfNullOrEmpty("permissionCode");
 
-			string cacheKey = string.Format("{0}_{1}", this.User.Profile.UserName, permissionCode);
+			string cacheKey = string.Format("{0}_{1}_{2}_{3}", this.User.Profile.UserName, permissionCode, typeof(T).FullName, defaultValue);
 			var ret = this.PermissionValueCache.Get(cacheKey, key =>
 			{
 				var model = GetPermissionValue(permissionCode);
@@ -378,7 +378,7 @@ namespace DALNETEC.Core.Modules
 		{
 			permissionCode.ThrowsIfNullOrEmpty("permissionCode");
 
-			string cacheKey = string.Format("{0}_{1}_{2}", this.User.Profile.UserName, permissionCode, rectifyValues == null ? string.Empty : "rectifyValues");
+			string cacheKey = string.Format("{0}_{1}_{2}", this.User.Profile.UserName, permissionCode, rectifyValues == null ? string.Empty : rectifyValues.Method.DeclaringType.FullName + "." + rectifyValues.Method.Name);
 			var ret = this.PermissionValueCache.Get(cacheKey, key =>
 			{
 				var model = GetPermissionValue(permissionCode);

@@ -181,7 +181,8 @@ namespace DALNETEC.Core.Modules
 
 				if (loginLimit.TimeLimited)
 				{
-					TimeSpan loginTimeOfDay = loginDate.TimeOfDay;
+					// 以本机时间检查，不信客户端传来的登录时间
+					TimeSpan loginTimeOfDay = DateTime.Now.TimeOfDay;
 					TimeSpan allowedBeginTimeOfDay = loginLimit.AllowedBeginTimeOfDay;
 					TimeSpan allowedEndTimeOfDay = loginLimit.AllowedEndTimeOfDay;
 					if (!(allowedBeginTimeOfDay <= loginTimeOfDay && loginTimeOfDay <= allowedEndTimeOfDay))

@@ -115,7 +115,8 @@ namespace DALNETEC.Core.Modules
                     var ipLimited = loginLimit.IpLimited; // 未使用
                     if (loginLimit.TimeLimited)
                     {
-                        var time = loginDate.TimeOfDay;
+                        // 以本机时间检查，不信客户端传来的登录时间
+                        var time = DateTime.Now.TimeOfDay;
                         var begin = loginLimit.AllowedBeginTime.TimeOfDay;
                         var end = loginLimit.AllowedEndTime.TimeOfDay;
                         if (!(begin <= time && time <= end))

@@ -513,17 +513,20 @@ namespace Dalnetec.Utility
 
         /// <summary>
         /// Returns the cached logger for a name and creates it on first request. The dictionary is
-        /// not locked, so concurrent first calls can race.
+        /// locked, so concurrent first calls get the same logger.
         /// </summary>
         public static LogManager.Logger GetLogger(string name)
         {
-            LogManager.Logger item;
-            if (loggerInstances.TryGetValue(name, out item))
+            lock (LogManager.syncRoot)
             {
-                return item;
+                LogManager.Logger item;
+                if (loggerInstances.TryGetValue(name, out item))
+                {
+                    return item;
+                }
+                loggerInstances[name] = new LogManager.Logger(name);
+                return loggerInstances[name];
             }
-            loggerInstances[name] = new LogManager.Logger(name);
-            return loggerInstances[name];
         }
 
         /// <summary>

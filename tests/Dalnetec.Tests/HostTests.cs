@@ -156,16 +156,19 @@ namespace Dalnetec.Tests
                 Assert.Equal("IP(10.0.0.3)不在允许的登录IP范围。", ReturnMessage);
                 Assert.NotNull(Login(sys, user.UserName, "pw1", "10.0.0.2"));
 
-                Assert.True(limits.AddOrEditByUserIdAndSystemId(user.Id, sys, true, false, "", true, new TimeSpan(8, 0, 0), new TimeSpan(9, 0, 0)));
-                var day = DateTime.Today;
-                Assert.Null(Login(sys, user.UserName, "pw1", date: day.AddHours(9).AddSeconds(1)));
-                Assert.Equal("只允许时间段（08:00:00-09:00:00）登录。", ReturnMessage);
-                Assert.Null(Login(sys, user.UserName, "pw1", date: day.AddHours(7).AddMinutes(59)));
-                Assert.NotNull(Login(sys, user.UserName, "pw1", date: day.AddHours(9)));
+                // the window is held against the host's clock, not the time the caller sends
+                var later = DateTime.Now.AddHours(1);
+                TimeSpan begin = new TimeSpan(later.Hour, later.Minute, 0), end = new TimeSpan(later.AddHours(1).Hour, later.Minute, 0);
+                string refusal = "只允许时间段（" + begin + "-" + end + "）登录。";
+                Assert.True(limits.AddOrEditByUserIdAndSystemId(user.Id, sys, true, false, "", true, begin, end));
+                Assert.Null(Login(sys, user.UserName, "pw1", date: DateTime.Today + begin));
+                Assert.Equal(refusal, ReturnMessage);
                 // the limit also holds for AutoLogin
                 string salt = P<IUserProvider>().GetById(user.Id).PasswordSalt;
-                Assert.Null(Site.UserApi(p => p.AutoLogin(sys, user.Id, salt, "127.0.0.1", day.AddHours(10))));
-                Assert.Equal("只允许时间段（08:00:00-09:00:00）登录。", ReturnMessage);
+                Assert.Null(Site.UserApi(p => p.AutoLogin(sys, user.Id, salt, "127.0.0.1", DateTime.Today + begin)));
+                Assert.Equal(refusal, ReturnMessage);
+                Assert.True(limits.AddOrEditByUserIdAndSystemId(user.Id, sys, true, false, "", true, TimeSpan.Zero, new TimeSpan(23, 59, 59)));
+                Assert.NotNull(Login(sys, user.UserName, "pw1"));
 
                 // ChangePassword
                 Assert.False(Site.UserApi(p => p.ChangePassword(user.UserName, "bad", "pw2")));
@@ -173,8 +176,8 @@ namespace Dalnetec.Tests
                 Assert.False(Site.UserApi(p => p.ChangePassword(user.UserName + "_none", "pw1", "pw2")));
                 Assert.Equal("用户不存在。", ReturnMessage);
                 Assert.True(Site.UserApi(p => p.ChangePassword(user.UserName, "pw1", "pw2")));
-                Assert.Null(Login(sys, user.UserName, "pw1", date: day.AddHours(8)));
-                Assert.NotNull(Login(sys, user.UserName, "pw2", date: day.AddHours(8)));
+                Assert.Null(Login(sys, user.UserName, "pw1"));
+                Assert.NotNull(Login(sys, user.UserName, "pw2"));
             }
             finally
             {

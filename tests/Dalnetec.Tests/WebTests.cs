@@ -16,6 +16,8 @@ namespace Dalnetec.Tests
             Assert.Contains("\"result\":2", site.Post("/Account/Login", "userName", "admin", "password", "admin123", "verifyCode", "abcd"));
             site.Get("/Account/VerifyImage");
             Assert.Contains("\"result\":3", site.Post("/Account/Login", "userName", "admin", "password", "admin123", "verifyCode", "!!!!"));
+            // a guessed code is used up: the next post needs a new picture
+            Assert.Contains("\"result\":2", site.Post("/Account/Login", "userName", "admin", "password", "admin123", "verifyCode", "!!!!"));
         }
 
         [Fact]

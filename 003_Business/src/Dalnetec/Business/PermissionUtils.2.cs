@@ -31,8 +31,8 @@ namespace DALNETEC.Business
                         {
                             // A drop-down may post repeated values joined by commas, as "2,2";
                             // only the first non-empty part is kept. A value of only commas yields
-                            // no parts, so indexing throws.
-                            value = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)[0];
+                            // no parts and is kept as an empty value.
+                            value = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? string.Empty;
                         }
                         var permissionValue = new PermissionValueModel
                         {

@@ -33,10 +33,10 @@ namespace Dalnetec.Business
                     if (!string.IsNullOrEmpty(postedValue))
                     {
                         // A drop-down may post several values joined by commas, for example "a,b";
-                        // only the first non-empty entry, "a", is kept.
+                        // only the first non-empty entry, "a", is kept; only commas keep an empty value.
                         if (permissionItem.DisplayStyle == PermissionItemDisplayStyle.DropDownList)
                         {
-                            postedValue = postedValue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)[0];
+                            postedValue = postedValue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? string.Empty;
                         }
 
                         var permissionValue = new PermissionValueModel

@@ -1,6 +1,6 @@
 using DALNETEC.Core.Data;
 using DALNETEC.Core.Data.IProvider;
-using DALNETEC.Core.LogManager;
+using Logger = DALNETEC.Core.LogManager.Logger;
 using DALNETEC.Core.Models;
 using KudySharp.Frameworks.ModuleFramework;
 using System;

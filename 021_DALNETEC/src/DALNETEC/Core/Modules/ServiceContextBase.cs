@@ -73,10 +73,10 @@ namespace DALNETEC.Core.Modules
                 {
                     using(WebClient wc = new WebClient())
                     {
-                        ip = wc.DownloadString("http://www.coridc.com/ip");
+                        try { ip = wc.DownloadString("http://www.coridc.com/ip"); } catch { }
                         if (!Utils.IsIpAddress(ip))
                         {
-                            ip = wc.DownloadString("http://fw.qq.com/ipaddress");
+                            try { ip = wc.DownloadString("http://fw.qq.com/ipaddress"); } catch { }
                         }
                         if (!Utils.IsIpAddress(ip))
                         {
@@ -442,9 +442,11 @@ namespace DALNETEC.Core.Modules
         {
             "permissionCode".ThrowsIfNullOrEmpty(permissionCode);
             string cacheKey = string.Format(
-                "{0}_{1}",
+                "{0}_{1}_{2}_{3}",
                 this.User.Profile.UserName,
-                permissionCode);
+                permissionCode,
+                typeof(T).FullName,
+                defaultValue);
             var result = this.PermissionValueCache.Get(
                 cacheKey,
                 key =>
@@ -479,9 +481,11 @@ namespace DALNETEC.Core.Modules
         {
             "permissionCode".ThrowsIfNullOrEmpty(permissionCode);
             string cacheKey = string.Format(
-                "{0}_{1}",
+                "{0}_{1}_{2}_{3}",
                 this.User.Profile.UserName,
-                permissionCode);
+                permissionCode,
+                typeof(T).FullName,
+                defaultValue);
             var result = this.PermissionValueCache.Get(
                 cacheKey,
                 key =>
@@ -519,7 +523,7 @@ namespace DALNETEC.Core.Modules
                 "{0}_{1}_{2}",
                 this.User.Profile.UserName,
                 permissionCode,
-                rectifyValues == null ? string.Empty : "rectifyValues");
+                rectifyValues == null ? string.Empty : rectifyValues.Method.DeclaringType.FullName + "." + rectifyValues.Method.Name);
             var result = this.PermissionValueCache.Get(
                 cacheKey,
                 key =>

@@ -142,7 +142,8 @@ namespace DALNETEC.Core.Modules
 
                 if (limit.TimeLimited)
                 {
-                    var now = loginDate.TimeOfDay;
+                    // 以本机时间检查，不信调用方传来的登录时间
+                    var now = DateTime.Now.TimeOfDay;
                     var begin = limit.AllowedBeginTimeOfDay;
                     var end = limit.AllowedEndTimeOfDay;
                     if (!(begin <= now && now <= end))

@@ -36,9 +36,9 @@ namespace Dalnetec.Web.Mtv
 
         protected void SetTip(string tip, bool success)
         {
-            // The tip is pasted into a quoted script string as it stands, so a tip holding a
-            // single quote or line break ends the string early.
-            ViewData["__tip"] = "<script type=\"text/javascript\">top.jBox.tip('" + tip + "', '" + (success ? "success" : "error") + "');</script>";
+            // The tip is encoded for the quoted script string, so a single quote or line break
+            // in it stays part of the text.
+            ViewData["__tip"] = "<script type=\"text/javascript\">top.jBox.tip('" + HttpUtility.JavaScriptStringEncode(tip) + "', '" + (success ? "success" : "error") + "');</script>";
         }
 
         protected void SetRefresh(int seconds, string url)

@@ -100,6 +100,8 @@ namespace Dalnetec.Web.Mtv
         [LoginRequired]
         public object ViewOrder(Guid parentId)
         {
+            if (this.IsCheckBoxPermissionInvalid("view_server")) return this.TextResult("没有权限！");
+
             return this.ViewResult(ServerService.GetDirectGroupsAndServersByParentId(parentId));
         }
 

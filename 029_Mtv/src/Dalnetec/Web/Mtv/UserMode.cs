@@ -69,7 +69,7 @@ namespace Dalnetec.Web.Mtv
             {
                 newPassword = (newPassword ?? String.Empty).Trim();
                 if (IsCheckBoxPermissionInvalid("edit_user")) SetTip("没有权限！");
-                else if (!newPassword.IsNullOrTrimedEmpty() && newPassword != newPasswordConfirm) SetTip("两次新密码不一致！");
+                else if (!newPassword.IsNullOrTrimedEmpty() && newPassword != (newPasswordConfirm ?? String.Empty).Trim()) SetTip("两次新密码不一致！");
                 else
                 {
                     newPassword = Utils.StringToDbcCase(newPassword);

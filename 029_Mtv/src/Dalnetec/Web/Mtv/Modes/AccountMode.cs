@@ -28,6 +28,8 @@ namespace DALNETEC.Web.Mtv.Modes
                 //验证码(先做不区分大小写处理，如以后真有该需求...)
                 verifyCode = verifyCode.ToLower();
                 var sessionCode = Session["VerifyCode"];
+                //验证码只用一次
+                Session["VerifyCode"] = null;
                 if (sessionCode == null)
                 {
                     return JsonCallbackResult(2);

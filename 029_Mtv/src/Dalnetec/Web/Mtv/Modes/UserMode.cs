@@ -89,9 +89,9 @@ namespace DALNETEC.Web.Mtv.Modes
                 {
                     ViewData["tip"] = "两次新密码不一致！";
                 }
-                else if (user.UserName == "admin")
+                else if (user.UserName == "siteowner")
                 {
-                    ViewData["tip"] = "admin是默认管理员，不能编辑！";
+                    ViewData["tip"] = "siteowner是默认管理员，不能编辑！";
                 }
                 else
                 {
