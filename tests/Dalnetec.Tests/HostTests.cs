@@ -157,8 +157,7 @@ namespace Dalnetec.Tests
                 Assert.NotNull(Login(sys, user.UserName, "pw1", "10.0.0.2"));
 
                 // the window is held against the host's clock, not the time the caller sends
-                var later = DateTime.Now.AddHours(1);
-                TimeSpan begin = new TimeSpan(later.Hour, later.Minute, 0), end = new TimeSpan(later.AddHours(1).Hour, later.Minute, 0);
+                TimeSpan begin = new TimeSpan(DateTime.Now.Hour < 12 ? 13 : 1, 0, 0), end = begin + TimeSpan.FromHours(1);
                 string refusal = "只允许时间段（" + begin + "-" + end + "）登录。";
                 Assert.True(limits.AddOrEditByUserIdAndSystemId(user.Id, sys, true, false, "", true, begin, end));
                 Assert.Null(Login(sys, user.UserName, "pw1", date: DateTime.Today + begin));

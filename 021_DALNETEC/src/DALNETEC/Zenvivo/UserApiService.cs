@@ -140,13 +140,11 @@ namespace Dalnetec.Zenvivo
 
                 if (loginLimit.TimeLimited)
                 {
-                    // 以本机时间检查，不信调用方传来的登录时间；结束早于开始的时间段跨过午夜
+                    // 以本机时间检查，不信调用方传来的登录时间
                     var timeOfDay = DateTime.Now.TimeOfDay;
                     var allowedBeginTimeOfDay = loginLimit.AllowedBeginTimeOfDay;
                     var allowedEndTimeOfDay = loginLimit.AllowedEndTimeOfDay;
-                    if (allowedBeginTimeOfDay <= allowedEndTimeOfDay
-                        ? !(allowedBeginTimeOfDay <= timeOfDay && timeOfDay <= allowedEndTimeOfDay)
-                        : !(allowedBeginTimeOfDay <= timeOfDay || timeOfDay <= allowedEndTimeOfDay))
+                    if (!(allowedBeginTimeOfDay <= timeOfDay && timeOfDay <= allowedEndTimeOfDay))
                     {
                         DalnetecChannelContext.Current.ReturnMessage = String.Format(
                             "只允许时间段（{0}-{1}）登录。", allowedBeginTimeOfDay, allowedEndTimeOfDay);
