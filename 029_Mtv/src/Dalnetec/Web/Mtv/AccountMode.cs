@@ -22,6 +22,9 @@ namespace Dalnetec.Web.Mtv
                 // Both sides are lower-cased, so the picture code is not case-sensitive.
                 verifyCode = verifyCode.ToLower();
                 var authCode = this.Session["VerifyCode"];
+                // Every post uses the code up, whether the guess was wrong or the sign-in
+                // succeeded or failed, so each try needs a new picture.
+                this.Session["VerifyCode"] = null;
                 // Code 2 means no picture was issued for this session, such as when it expired or
                 // was used up by an earlier post.
                 if (authCode == null)
@@ -30,20 +33,15 @@ namespace Dalnetec.Web.Mtv
                 }
                 else if (!authCode.ToString().ToLower().Equals(verifyCode))
                 {
-                    this.Session["VerifyCode"] = null;
                     return this.JsonCallbackResult(3);
                 }
                 else if (ServiceContext.Current.Login(userName, password, rememberMe))
                 {
-                    this.Session["VerifyCode"] = null;
                      ServiceContext.Current.AddOperationLog("登录", "登录系统");
                     return this.JsonCallbackResult(1);
                 }
                 else
                 {
-                    // Every post that checks the code uses it up, whether the guess was wrong or
-                    // the sign-in succeeded or failed, so each try needs a new picture.
-                    this.Session["VerifyCode"] = null;
                     // The reason text comes from the sign-on channel of the login call just made.
                     return this.JsonCallbackResult(0, ChannelContextBase<DalnetecChannelContext>.Current.ReturnMessage);
                 }
