@@ -15,24 +15,24 @@ namespace Dalnetec.Business
         /// </summary>
         public static List<PermissionGroupItemsModel> GetPermissionGroupItemsBySystemId(Guid systemId)
         {
-            List<PermissionGroupItemsModel> groupItemsLIST = new List<PermissionGroupItemsModel>();
+            List<PermissionGroupItemsModel> groupItemsList = new List<PermissionGroupItemsModel>();
             // Two remote calls in all, instead of one per group; matching is then done in memory.
-            List<PermissionGroupModel> groupLIST = PermissionGroupService.GetAllBySystemId(systemId);
-            List<PermissionItemModel> itemLIST = PermissionItemService.GetAllBySystemId(systemId);
-            foreach (PermissionGroupModel group in groupLIST) {
+            List<PermissionGroupModel> groupList = PermissionGroupService.GetAllBySystemId(systemId);
+            List<PermissionItemModel> itemList = PermissionItemService.GetAllBySystemId(systemId);
+            foreach (PermissionGroupModel group in groupList) {
                 PermissionGroupItemsModel groupItems = new PermissionGroupItemsModel() {
                     Group = group
                 };
-                foreach (PermissionItemModel item in itemLIST) {
+                foreach (PermissionItemModel item in itemList) {
                     if (item.PermissionGroupId == group.Id) {
                         // Items is assumed to be created by the PermissionGroupItemsModel
                         // constructor, since it is added to straight away.
                         groupItems.Items.Add(item);
                     }
                 }
-                groupItemsLIST.Add(groupItems);
+                groupItemsList.Add(groupItems);
             }
-            return groupItemsLIST;
+            return groupItemsList;
         }
     }
 }
