@@ -219,13 +219,13 @@ namespace Dalnetec.Business
         public static List<PermissionItemModel> GetItemsByDisplayStyle(this PermissionGroupItemsModel permissionGroupItems, PermissionItemDisplayStyle displayStyle)
         {
             // Keeps the order of Items within one display style.
-            IEnumerable<PermissionItemModel> items = permissionGroupItems.Items.Where((PermissionItemModel p) => p.DisplayStyle == displayStyle);
+            IEnumerable<PermissionItemModel> items = permissionGroupItems.Items.Where(p => p.DisplayStyle == displayStyle);
             return items.ToList();
         }
 
         public static List<PermissionItemModel> GetItemsByDisplayStyle(this List<PermissionItemModel> permissionItems, PermissionItemDisplayStyle displayStyle)
         {
-            IEnumerable<PermissionItemModel> items = permissionItems.Where((PermissionItemModel p) => p.DisplayStyle == displayStyle);
+            IEnumerable<PermissionItemModel> items = permissionItems.Where(p => p.DisplayStyle == displayStyle);
             return items.ToList();
         }
 
