@@ -65,7 +65,7 @@ namespace Dalnetec.Business
 
             // Already placed children are removed from the pool handed to deeper levels, so each
             // recursion searches fewer servers.
-            var leftNodes = serversToConvert.Except(childsToConvert);
+            var leftServers = serversToConvert.Except(childsToConvert);
 
             foreach (var s in childsToConvert)
             {
@@ -78,7 +78,7 @@ namespace Dalnetec.Business
                     // The node just added is the last in the list, so its childs collection is the
                     // place for the next level.
                     var childs = nodesToSave[nodesToSave.Count - 1].childs;
-                    ServerModelsToPermissionTreeViewNodes(childs, alterNode, leftNodes, s.Id);
+                    ServerModelsToPermissionTreeViewNodes(childs, alterNode, leftServers, s.Id);
                 }
             }
         }
