@@ -141,16 +141,16 @@ namespace Dalnetec.Business
         /// </summary>
         public static void InitDropDownListSelectedOptions(IEnumerable<PermissionDropDownListOption> options, string selectedValue)
         {
-            foreach (var s in options)
+            foreach (var option in options)
             {
-                s.selected = false;
+                option.selected = false;
             }
 
             if (selectedValue != null)
             {
-                foreach (var s in options)
+                foreach (var option in options)
                 {
-                    s.selected = s.value == selectedValue;
+                    option.selected = option.value == selectedValue;
                 }
             }
         }
