@@ -97,9 +97,9 @@ namespace DALNETEC.Business
                 // The fragment is split off so the query parameters land before it, then put back.
                 if (jsonDataUrl.IndexOf('#') > -1)
                 {
-                    string[] jsonDataUrlTtem = jsonDataUrl.Split('#');
-                    jsonDataUrl = jsonDataUrlTtem[0];
-                    fragment = jsonDataUrlTtem[1];
+                    string[] jsonDataUrlParts = jsonDataUrl.Split('#');
+                    jsonDataUrl = jsonDataUrlParts[0];
+                    fragment = jsonDataUrlParts[1];
                 }
                 if (jsonDataUrl.IndexOf('?') == -1)
                 {
