@@ -70,8 +70,8 @@ namespace DALNETEC.Business
                     List<PermissionTreeViewNode> childNodesToSave = nodesToSave[nodesToSave.Count - 1].childs;
                     // Drops the current level from the candidates so deeper calls scan fewer
                     // servers.
-                    IEnumerable<ServerModel> serversToSave = serversToConvert.Except(servers);
-                    ServerModelsToPermissionTreeViewNodes(childNodesToSave, alterNode, serversToSave, server.Id);
+                    IEnumerable<ServerModel> leftServers = serversToConvert.Except(servers);
+                    ServerModelsToPermissionTreeViewNodes(childNodesToSave, alterNode, leftServers, server.Id);
                 }
             }
         }
