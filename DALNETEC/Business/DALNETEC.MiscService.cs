@@ -19,11 +19,11 @@ namespace DALNETEC.Business
         public static List<PermissionGroupItemsModel> GetPermissionGroupItemsBySystemId(Guid systemId)
         {
             var result = new List<PermissionGroupItemsModel>();
-            List<PermissionGroupModel> groups = DALNETEC.Business.PermissionGroupService.GetAllBySystemId(systemId);
-            List<PermissionItemModel> items = DALNETEC.Business.PermissionItemService.GetAllBySystemId(systemId);
+            List<PermissionGroupModel> groups = PermissionGroupService.GetAllBySystemId(systemId);
+            List<PermissionItemModel> items = PermissionItemService.GetAllBySystemId(systemId);
             foreach (var group in groups)
             {
-                var groupItems = new PermissionGroupItemsModel { Group = @group };
+                var groupItems = new PermissionGroupItemsModel { Group = group };
                 // Scans every item for every group, so cost grows as groups times items.
                 foreach (var item in items)
                 {
