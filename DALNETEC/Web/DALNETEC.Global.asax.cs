@@ -17,8 +17,8 @@ namespace DALNETEC.Web
         }
         protected void Application_Error(Object sender, EventArgs e)
         {
-            HttpApplication server = (HttpApplication)sender;
-            HttpContext context = server.Context;
+            HttpApplication application = (HttpApplication)sender;
+            HttpContext context = application.Context;
             try
             {
                 Exception original = context.Server.GetLastError();
