@@ -43,7 +43,7 @@ namespace Dalnetec.Web.Mtv
                 else
                 {
                     // The reason text comes from the sign-on channel of the login call just made.
-                    return this.JsonCallbackResult(0, ChannelContextBase<DalnetecChannelContext>.Current.ReturnMessage);
+                    return this.JsonCallbackResult(0, DalnetecChannelContext.Current.ReturnMessage);
                 }
             }
             else
