@@ -16,25 +16,25 @@ namespace Dalnetec.Web.Mtv
         {
             // These endpoints carry no login attribute.
             var itemModel = PermissionItemService.GetById(permissionItemId);
-            var xml = PermissionUtils.ParsePermissionControlJsonData<List<PermissionTreeViewNode>>(this
+            var nodes = PermissionUtils.ParsePermissionControlJsonData<List<PermissionTreeViewNode>>(this
                 , systemId, itemModel);
             // Marks nodes whose ids appear in checkedIds; the list returned is the same one that
             // is then serialised.
-            PermissionUtils.InitTreeViewCheckedNodes(xml, checkedIds);//初始化节点选中状态
+            PermissionUtils.InitTreeViewCheckedNodes(nodes, checkedIds);//初始化节点选中状态
 
-            this.JsonResult(xml);
+            this.JsonResult(nodes);
         }
 
         [Action]
         public void GetDropDownListPermissionJsonData(Guid systemId, Guid permissionItemId, string selectedValue)
         {
             var itemModel = PermissionItemService.GetById(permissionItemId);
-            var xml = PermissionUtils.ParsePermissionControlJsonData<List<PermissionDropDownListOption>>(this
+            var options = PermissionUtils.ParsePermissionControlJsonData<List<PermissionDropDownListOption>>(this
                 , systemId, itemModel);
             // Marks the option matching selectedValue before it is returned.
-            PermissionUtils.InitDropDownListSelectedOptions(xml, selectedValue);
+            PermissionUtils.InitDropDownListSelectedOptions(options, selectedValue);
 
-            this.JsonResult(xml);
+            this.JsonResult(options);
         }
 
         [Action]
@@ -51,23 +51,23 @@ namespace Dalnetec.Web.Mtv
                   || permissionCode == "manage_permission_scope")
                 {
                     //构造"全部系统"节点
-                    var xml = new List<PermissionTreeViewNode>();
+                    var nodes = new List<PermissionTreeViewNode>();
                     // The "all systems" root carries the empty id, which the scope check in
                     // BaseMode widens to every system.
-                    xml.Add(new PermissionTreeViewNode(Guid.Empty.ToString(), true, "全部系统"));
+                    nodes.Add(new PermissionTreeViewNode(Guid.Empty.ToString(), true, "全部系统"));
                     var systemModels = SystemService.GetAll().ToList();
                     foreach (var systemModel in systemModels)
                     {
-                        xml[0].childs.Add(new PermissionTreeViewNode(systemModel.Id.ToString(), false, systemModel.Name));
+                        nodes[0].childs.Add(new PermissionTreeViewNode(systemModel.Id.ToString(), false, systemModel.Name));
                     }
-                    result = xml;
+                    result = nodes;
                 }
             }
             else if (systemId == ServiceContext.RDM_SystemId)
             {
                 if (permissionCode == "remote_login_server_scope")
                 {
-                    var xml = new List<PermissionTreeViewNode>();
+                    var nodes = new List<PermissionTreeViewNode>();
                     // Starts from the top level, whose parent id is empty, and builds the tree
                     // downward.
                     var serverModels = ServerService.GetAllGroupsAndServersByParentId(Guid.Empty).ToList();
@@ -84,8 +84,8 @@ namespace Dalnetec.Web.Mtv
                             node.icon = this.Url.ThemeFile("images/tree/server.png");
                         }
                     };
-                    PermissionUtils.ServerModelsToPermissionTreeViewNodes(xml, iconAction, serverModels, Guid.Empty);
-                    result = xml;
+                    PermissionUtils.ServerModelsToPermissionTreeViewNodes(nodes, iconAction, serverModels, Guid.Empty);
+                    result = nodes;
                 }
             }
 
@@ -104,11 +104,11 @@ namespace Dalnetec.Web.Mtv
         public void GetDropDownListJsonDataTesting(Guid systemId, string permissionCode)
         {
             // Fixed sample data for trying out the drop-down control.
-            var xml = new List<PermissionDropDownListOption>();
-            xml.Add(new PermissionDropDownListOption("选项一", "0"));
-            xml.Add(new PermissionDropDownListOption("选项二", "1"));
-            xml.Add(new PermissionDropDownListOption("选项三", "2"));
-            this.JsonResult(xml);
+            var options = new List<PermissionDropDownListOption>();
+            options.Add(new PermissionDropDownListOption("选项一", "0"));
+            options.Add(new PermissionDropDownListOption("选项二", "1"));
+            options.Add(new PermissionDropDownListOption("选项三", "2"));
+            this.JsonResult(options);
         }
 
         [Action]
@@ -116,15 +116,15 @@ namespace Dalnetec.Web.Mtv
         {
             // Fixed sample tree: an empty parent, nesting two levels deep, and leaves under
             // different parents.
-            var xml = new List<PermissionTreeViewNode>();
-            xml.Add(new PermissionTreeViewNode("10000", true, "父--空"));
-            xml.Add(new PermissionTreeViewNode("1", true, "父1"));
-            xml[1].childs.Add(new PermissionTreeViewNode("2", true, "父2"));
-            xml[1].childs.Add(new PermissionTreeViewNode("3", false, "孙1"));
-            xml[1].childs[0].childs.Add(new PermissionTreeViewNode("4", false, "孙2"));
-            xml.Add(new PermissionTreeViewNode("5", true, "父3"));
-            xml[2].childs.Add(new PermissionTreeViewNode("6", false, "孙3"));
-            this.JsonResult(xml);
+            var nodes = new List<PermissionTreeViewNode>();
+            nodes.Add(new PermissionTreeViewNode("10000", true, "父--空"));
+            nodes.Add(new PermissionTreeViewNode("1", true, "父1"));
+            nodes[1].childs.Add(new PermissionTreeViewNode("2", true, "父2"));
+            nodes[1].childs.Add(new PermissionTreeViewNode("3", false, "孙1"));
+            nodes[1].childs[0].childs.Add(new PermissionTreeViewNode("4", false, "孙2"));
+            nodes.Add(new PermissionTreeViewNode("5", true, "父3"));
+            nodes[2].childs.Add(new PermissionTreeViewNode("6", false, "孙3"));
+            this.JsonResult(nodes);
         }
     }
 }
