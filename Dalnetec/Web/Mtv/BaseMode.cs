@@ -66,7 +66,7 @@ namespace Dalnetec.Web.Mtv
 
             // The callback adjusts the user's granted id list before comparison; only the two
             // scope codes below are known and any other code throws.
-            var val = ServiceContext.Current.GetTreeViewPermissionValue<Guid>(permissionCode, list =>
+            var grantedIds = ServiceContext.Current.GetTreeViewPermissionValue<Guid>(permissionCode, list =>
             {
                 if (list.Count > 0)
                 {
@@ -95,7 +95,7 @@ namespace Dalnetec.Web.Mtv
 
             var result = false;
             // A user with no granted ids is refused outright.
-            if (val.Count == 0)
+            if (grantedIds.Count == 0)
             {
                 result = true;
             }
@@ -104,7 +104,7 @@ namespace Dalnetec.Web.Mtv
                 // Every requested id must be granted; one missing id refuses the whole request.
                 foreach (var id in ids)
                 {
-                    if (!(val.Exists(i => i == id)))
+                    if (!(grantedIds.Exists(i => i == id)))
                     {
                         result = true;
                         break;
