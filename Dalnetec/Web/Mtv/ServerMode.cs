@@ -18,14 +18,14 @@ namespace Dalnetec.Web.Mtv
         [LoginRequired]
         public void List()
         {
-            bool hasPermission = this.IsCheckBoxPermissionInvalid("view_server");
+            bool noPermission = this.IsCheckBoxPermissionInvalid("view_server");
 
-            if (hasPermission)
+            if (noPermission)
             {
                 this.SetTip("没有权限！");
             }
 
-            this.ViewResult(hasPermission);
+            this.ViewResult(noPermission);
         }
 
         [Action]
