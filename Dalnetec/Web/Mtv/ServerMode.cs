@@ -136,9 +136,9 @@ namespace Dalnetec.Web.Mtv
             {
                 List<ServerModel> serverData = ServerService.GetDirectGroupsAndServersByParentId(parentId);
 
-                foreach (ServerModel serverMoedl in serverData)
+                foreach (ServerModel serverModel in serverData)
                 {
-                    PermissionTreeViewNode treeNodeModel = new PermissionTreeViewNode(serverMoedl.Id.ToString(), serverMoedl.IsGroup, serverMoedl.Name);
+                    PermissionTreeViewNode treeNodeModel = new PermissionTreeViewNode(serverModel.Id.ToString(), serverModel.IsGroup, serverModel.Name);
 
                     if (treeNodeModel.isParent)
                     {
