@@ -78,11 +78,11 @@ namespace Dalnetec.Web.Mtv
         [LoginRequired(true)]
         public object Delete(Guid[] ids)
         {
-            Guid[] array = (ids != null ? ids : new Guid[0]);
+            Guid[] idsOrEmpty = (ids != null ? ids : new Guid[0]);
 
             if (this.IsCheckBoxPermissionInvalid("delete_server")) return this.JsonCallbackResult(0, "没有权限！");
 
-            if (array.Length == 0) return this.JsonCallbackResult(0, "没有选择数据！");
+            if (idsOrEmpty.Length == 0) return this.JsonCallbackResult(0, "没有选择数据！");
 
             if (ServerService.DeleteByIds(ids))
             {
@@ -109,11 +109,11 @@ namespace Dalnetec.Web.Mtv
         [LoginRequired(true)]
         public object SaveOrder(Guid[] ids)
         {
-            Guid[] array = (ids != null ? ids : new Guid[0]);
+            Guid[] idsOrEmpty = (ids != null ? ids : new Guid[0]);
 
             if (this.IsCheckBoxPermissionInvalid("order_server")) return this.JsonCallbackResult(0, "没有权限！");
 
-            if (array.Length == 0) return this.JsonCallbackResult(0, "没有服务器！");
+            if (idsOrEmpty.Length == 0) return this.JsonCallbackResult(0, "没有服务器！");
 
             if (ServerService.SetOrderByIds(ids))
             {
