@@ -157,7 +157,7 @@ namespace Dalnetec.Web.Mtv
             List<RoleModel> rightRoles = RoleService.GetAllBySystemIdAndUserId(systemId, userId);
             if (IsPost)
             {
-                Guid[] left = roleIds ?? new Guid[] { };
+                Guid[] postedRoleIds = roleIds ?? new Guid[] { };
                 if (IsCheckBoxPermissionInvalid("edit_user_role")) SetTip("没有权限！");
                 else if (systemId == Guid.Empty) SetTip("请选择系统！");
                 else
@@ -166,7 +166,7 @@ namespace Dalnetec.Web.Mtv
                     bool execResult = true;
                     List<object> addLogs = new List<object>();
                     List<object> deleteLogs = new List<object>();
-                    foreach (Guid roleId in left)
+                    foreach (Guid roleId in postedRoleIds)
                     {
                         if (rightRoles.Exists(role => role.Id == roleId)) continue;
                         anyChanged = true;
@@ -175,7 +175,7 @@ namespace Dalnetec.Web.Mtv
                     }
                     foreach (RoleModel role in rightRoles)
                     {
-                        if (left.ToList().Exists(roleId => roleId == role.Id)) continue;
+                        if (postedRoleIds.ToList().Exists(roleId => roleId == role.Id)) continue;
                         anyChanged = true;
                         execResult &= UserRoleMappingService.DeleteByUserIdAndRoleId(userId, role.Id);
                         deleteLogs.Add(new { UserId = userId, SystemId = systemId, RoleId = role.Id });
