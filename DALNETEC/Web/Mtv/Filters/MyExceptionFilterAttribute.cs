@@ -25,8 +25,7 @@ namespace DALNETEC.Web.Mtv.Filters
                 do
                 {
                     filterContext.Mode.Response.Write("<br /><b>&nbsp;&nbsp;&nbsp;&nbsp;Exception Message:</b> <font color=\"red\">" + exception.Message + "</font>");
-                    Exception tempException = exception.InnerException;
-                    exception = tempException;
+                    exception = exception.InnerException;
                 }
                 while (exception != null);
                 filterContext.Mode.Response.Write("<br /><hr />");
