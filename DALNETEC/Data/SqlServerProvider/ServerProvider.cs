@@ -13,30 +13,30 @@ namespace DALNETEC.Data.SqlServerProvider
         {
             // The return value counts as success only when positive; the argument order must
             // follow the procedure's parameters.
-            var r = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_Add", parentId, name, isGroup);
-            return Convert.ToInt32(r) > 0;
+            var returnValue = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_Add", parentId, name, isGroup);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool EditById(Guid id, Guid parentId, string name)
         {
-            var r = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_EditById", id, parentId, name);
-            return Convert.ToInt32(r) > 0;
+            var returnValue = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_EditById", id, parentId, name);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool DeleteByIds(Guid[] ids)
         {
             // Ids are sent as one comma-joined string, so the procedure must split it itself; an
             // empty array sends an empty list.
-            var r = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_DeleteByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(r) > 0;
+            var returnValue = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_DeleteByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool SetOrderByIds(Guid[] ids)
         {
             // The array order is the new order, so callers must pass ids in the sequence they
             // should appear.
-            var r = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(r) > 0;
+            var returnValue = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
 

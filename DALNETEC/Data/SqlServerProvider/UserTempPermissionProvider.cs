@@ -16,11 +16,11 @@ namespace DALNETEC.Data.SqlServerProvider
         {
             // Arguments are passed positionally, so their order must match the procedure's
             // parameter order.
-            var r = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_UserTempPermission_AddOrEditByUserIdAndSystemId", 
+            var returnValue = ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_UserTempPermission_AddOrEditByUserIdAndSystemId", 
                 userId, systemId, permissionJsonData, enabled, beginDate, endDate);
             // Success means the procedure's return value is positive; zero or a negative value
             // gives false.
-            return Convert.ToInt32(r) > 0;
+            return Convert.ToInt32(returnValue) > 0;
         }
 
 
