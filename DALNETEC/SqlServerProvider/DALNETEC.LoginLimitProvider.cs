@@ -15,8 +15,8 @@ namespace DALNETEC.SqlServerProvider
         {
             // Time-of-day bounds are sent as TimeSpan text, for example "08:30:00", and read back
             // with GetTimeSpan.
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_LoginLimit_AddOrEditByUserIdAndSystemId", userId, systemId, loginEnabled, ipLimited, allowedIpSet, timeLimited, allowedBeginTimeOfDay.ToString(), allowedEndTimeOfDay.ToString());
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_LoginLimit_AddOrEditByUserIdAndSystemId", userId, systemId, loginEnabled, ipLimited, allowedIpSet, timeLimited, allowedBeginTimeOfDay.ToString(), allowedEndTimeOfDay.ToString());
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public LoginLimitModel GetByUserIdAndSystemId(Guid userId, Guid systemId)

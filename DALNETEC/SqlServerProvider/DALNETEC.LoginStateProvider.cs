@@ -12,10 +12,10 @@ namespace DALNETEC.SqlServerProvider
     {
         public bool AddOrEditByUserIdAndSystemId(Guid userId, Guid systemId, string nowLoginIp, DateTime nowLoginDate, string password, string passwordSalt)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_LoginState_AddOrEditByUserIdAndSystemId", userId, systemId, nowLoginIp, nowLoginDate, password, passwordSalt);
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_LoginState_AddOrEditByUserIdAndSystemId", userId, systemId, nowLoginIp, nowLoginDate, password, passwordSalt);
             // Unlike the other providers, success here means a status of exactly 2. Any other
             // value, even a positive one, returns false.
-            return Convert.ToInt32(staus) == 2;
+            return Convert.ToInt32(returnValue) == 2;
         }
 
         public LoginStateModel GetByUserIdAndSystemId(Guid userId, Guid systemId)

@@ -14,20 +14,20 @@ namespace DALNETEC.SqlServerProvider
     {
         public bool Add(Guid systemId, string name)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_PermissionGroup_Add", systemId, name);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_PermissionGroup_Add", systemId, name);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool EditById(Guid id, string name)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_PermissionGroup_EditById", id, name);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_PermissionGroup_EditById", id, name);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool DeleteByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_PermissionGroup_DeleteByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_PermissionGroup_DeleteByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         /// <summary>
@@ -35,8 +35,8 @@ namespace DALNETEC.SqlServerProvider
         /// </summary>
         public bool SetOrderByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_PermissionGroup_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_PermissionGroup_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public PermissionGroupModel GetById(Guid id)

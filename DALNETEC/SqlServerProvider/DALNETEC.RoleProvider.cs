@@ -14,14 +14,14 @@ namespace DALNETEC.SqlServerProvider
     {
         public bool Add(Guid systemId, string name, string description)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_Add", systemId, name, description);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_Add", systemId, name, description);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool EditById(Guid id, string name, string description)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_EditById", id, name, description);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_EditById", id, name, description);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         /// <summary>
@@ -30,20 +30,20 @@ namespace DALNETEC.SqlServerProvider
         /// </summary>
         public bool SetPermissionJsonDataById(Guid id, string permissionJsonData)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_SetPermissionJsonDataById", id, permissionJsonData);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_SetPermissionJsonDataById", id, permissionJsonData);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool DeleteByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_DeleteByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_DeleteByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool SetOrderByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Role_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public RoleModel GetById(Guid id)

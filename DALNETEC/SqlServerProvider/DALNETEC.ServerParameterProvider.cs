@@ -14,14 +14,14 @@ namespace DALNETEC.SqlServerProvider
     {
         public bool Add(Guid serverId, string name, string value)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_ServerParameter_Add", serverId, name, value);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_ServerParameter_Add", serverId, name, value);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool EditById(Guid id, string name, string value)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_ServerParameter_EditById", id, name, value);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_ServerParameter_EditById", id, name, value);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         /// <summary>
@@ -29,8 +29,8 @@ namespace DALNETEC.SqlServerProvider
         /// </summary>
         public bool DeleteByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_ServerParameter_DeleteByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_ServerParameter_DeleteByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         /// <summary>
@@ -38,8 +38,8 @@ namespace DALNETEC.SqlServerProvider
         /// </summary>
         public bool SetOrderByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_ServerParameter_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_ServerParameter_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public ServerParameterModel GetById(Guid id)

@@ -14,14 +14,14 @@ namespace DALNETEC.SqlServerProvider
     {
         public bool Add(Guid parentId, string name, bool isGroup)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_Add", parentId, name, isGroup);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_Add", parentId, name, isGroup);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool EditById(Guid id, string name)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_EditById", id, name);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_EditById", id, name);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         /// <summary>
@@ -30,8 +30,8 @@ namespace DALNETEC.SqlServerProvider
         /// </summary>
         public bool DeleteByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_DeleteByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_DeleteByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         /// <summary>
@@ -40,8 +40,8 @@ namespace DALNETEC.SqlServerProvider
         /// </summary>
         public bool SetOrderByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_Server_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public ServerModel GetById(Guid id)

@@ -14,20 +14,20 @@ namespace DALNETEC.SqlServerProvider
     {
         public bool Add(string name, string description)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_System_Add", name, description);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_System_Add", name, description);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool EditById(Guid id, string name, string description)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_System_EditById", id, name, description);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_System_EditById", id, name, description);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool DeleteByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_System_DeleteByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_System_DeleteByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         /// <summary>
@@ -35,8 +35,8 @@ namespace DALNETEC.SqlServerProvider
         /// </summary>
         public bool SetOrderByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_System_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_System_SetOrderByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public SystemModel GetById(Guid id)

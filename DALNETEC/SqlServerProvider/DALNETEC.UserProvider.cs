@@ -14,34 +14,34 @@ namespace DALNETEC.SqlServerProvider
     {
         public bool Add(string userName, string password, string passwordSalt, UserGender gender, string realName, string email, string mobile, UserStatus status)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_Add", userName, password, passwordSalt, gender, realName, email, mobile, status);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_Add", userName, password, passwordSalt, gender, realName, email, mobile, status);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool EditById(Guid id, string password, string passwordSalt, UserGender gender, string realName, string email, string mobile, UserStatus status)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_EditById", id, password, passwordSalt, gender, realName, email, mobile, status);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_EditById", id, password, passwordSalt, gender, realName, email, mobile, status);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool EditPasswordByUserName(string userName, string password, string passwordSalt)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_EditPasswordByUserName", userName, password, passwordSalt);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_EditPasswordByUserName", userName, password, passwordSalt);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool DeleteByIds(Guid[] ids)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_DeleteByIds", SqlServerHelper.ToCommaString(ids));
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_DeleteByIds", SqlServerHelper.ToCommaString(ids));
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool SetStatusByIds(Guid[] ids, UserStatus status)
         {
             // Status is cast to byte to match the column type that GetUserModel also reads as a
             // byte.
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_SetStatusByIds", SqlServerHelper.ToCommaString(ids), (byte)status);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_User_SetStatusByIds", SqlServerHelper.ToCommaString(ids), (byte)status);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public UserModel GetById(Guid id)

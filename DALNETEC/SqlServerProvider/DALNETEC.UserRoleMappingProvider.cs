@@ -12,14 +12,14 @@ namespace DALNETEC.SqlServerProvider
     {
         public bool Add(Guid userId, Guid roleId)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_UserRoleMapping_Add", userId, roleId);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_UserRoleMapping_Add", userId, roleId);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public bool DeleteByUserIdAndRoleId(Guid userId, Guid roleId)
         {
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_UserRoleMapping_DeleteByUserIdAndRoleId", userId, roleId);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_UserRoleMapping_DeleteByUserIdAndRoleId", userId, roleId);
+            return Convert.ToInt32(returnValue) > 0;
         }
     }
 }

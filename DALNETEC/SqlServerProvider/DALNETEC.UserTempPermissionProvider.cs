@@ -14,8 +14,8 @@ namespace DALNETEC.SqlServerProvider
         public bool AddOrEditByUserIdAndSystemId(Guid userId, Guid systemId, string permissionJsonData, bool enabled, DateTime beginDate, DateTime endDate)
         {
             // Success is any positive return status.
-            var staus = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_UserTempPermission_AddOrEditByUserIdAndSystemId", userId, systemId, permissionJsonData, enabled, beginDate, endDate);
-            return Convert.ToInt32(staus) > 0;
+            var returnValue = this.ExecuteNonQueryWithReturnValueParameter("SP_DALNETEC_UserTempPermission_AddOrEditByUserIdAndSystemId", userId, systemId, permissionJsonData, enabled, beginDate, endDate);
+            return Convert.ToInt32(returnValue) > 0;
         }
 
         public UserTempPermissionModel GetByUserIdAndSystemId(Guid userId, Guid systemId)
