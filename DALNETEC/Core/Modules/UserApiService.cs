@@ -115,7 +115,7 @@ namespace DALNETEC.Core.Modules
                 return false;
             }
 
-            if (user.Status != UserStatus.Enabled)
+            if (user.Status != UserStatus.Natural)
             {
                 ChannelContext.Current.ReturnMessage = "用户已被禁用。";
                 return false;
@@ -168,7 +168,7 @@ namespace DALNETEC.Core.Modules
                     Code = item.Code,
                     DisplayName = item.DisplayName,
                     DisplayStyle = item.DisplayStyle,
-                    Value = (item.DisplayStyle == PermissionItemDisplayStyle.Switch ? "false" : string.Empty)
+                    Value = (item.DisplayStyle == PermissionItemDisplayStyle.CheckBox ? "false" : string.Empty)
                 });
             }
 
@@ -209,7 +209,7 @@ namespace DALNETEC.Core.Modules
                 {
                     switch (localPm.DisplayStyle)
                     {
-                        case PermissionItemDisplayStyle.Switch:
+                        case PermissionItemDisplayStyle.CheckBox:
                             if (!KudySharp.Utility.Utils.StringToBool(localPm.Value, false))
                             {
                                 localPm.Value = permission.Value.Value;
@@ -222,7 +222,7 @@ namespace DALNETEC.Core.Modules
                                 localPm.Value = permission.Value.Value;
                             }
                             break;
-                        case PermissionItemDisplayStyle.CheckBoxList:
+                        case PermissionItemDisplayStyle.TreeView:
                             var toSave = new HashSet<string>();
                             localPm.Value.Split(new char[] { ',' }).ForEach(s => { if ((tempString = s.Trim()) != string.Empty) { toSave.Add(tempString); } });
                             var save2 = new HashSet<string>();
