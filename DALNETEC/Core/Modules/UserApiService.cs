@@ -225,9 +225,9 @@ namespace DALNETEC.Core.Modules
                         case PermissionItemDisplayStyle.TreeView:
                             var toSave = new HashSet<string>();
                             localPm.Value.Split(new char[] { ',' }).ForEach(s => { if ((tempString = s.Trim()) != string.Empty) { toSave.Add(tempString); } });
-                            var save2 = new HashSet<string>();
-                            permission.Value.Value.Split(new char[] { ',' }).ForEach(s => { if ((tempString = s.Trim()) != string.Empty) { save2.Add(tempString); } });
-                            localPm.Value = string.Join(",", toSave.Union(save2).ToArray());
+                            var fromValues = new HashSet<string>();
+                            permission.Value.Value.Split(new char[] { ',' }).ForEach(s => { if ((tempString = s.Trim()) != string.Empty) { fromValues.Add(tempString); } });
+                            localPm.Value = string.Join(",", toSave.Union(fromValues).ToArray());
                             break;
                         default:
                             throw new Exception("Unknown PermissionItemDisplayStyle.");
