@@ -26,7 +26,7 @@ namespace DALNETEC.Core.Modules
             if (allowedIpSetting != "*")
             {
                 var ipList = allowedIpSetting.Split(new char[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
-                if (ipList.Count == 0 || !ipList.Exists(new System.Predicate<string>(ip => ip == connectIp)))
+                if (ipList.Count == 0 || !ipList.Exists(ip => ip == connectIp))
                 {
                     return new VerifyChannelResult(false, string.Format(@"IP(""{0}"") is not allowed to connect UserApiModule on ZENVIVO.", connectIp));
                 }
