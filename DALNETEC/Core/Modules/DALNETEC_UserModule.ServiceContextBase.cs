@@ -95,7 +95,6 @@ namespace DALNETEC.Core.Modules
 						userId = DALNETEC.Core.Modules.SiteUtils.AESDecrypt(userId, salt);
 						if (!string.IsNullOrEmpty(salt) && !string.IsNullOrEmpty(userId))
 						{
-							Action<IUserModuleService> invoke = null;
 							string loginIp = ClientIpAddress;
 							if (string.IsNullOrEmpty(loginIp))
 							{
@@ -105,7 +104,7 @@ namespace DALNETEC.Core.Modules
 							string[] channelInfo = DALNETEC.Core.Modules.SiteConfigs.DALNETEC_ZENVIVO.Split(':');
 							try
 							{
-								ModuleClient.CreateChannel<UserModule, IUserModuleService>(channelInfo[0], int.Parse(channelInfo[1]), invoke = client =>
+								ModuleClient.CreateChannel<UserModule, IUserModuleService>(channelInfo[0], int.Parse(channelInfo[1]), client =>
 								{
 									user = client.AutoLogin(this.SystemId, new Guid(userId), salt, loginIp, loginDate);
 								});
@@ -129,7 +128,6 @@ namespace DALNETEC.Core.Modules
 
 		public bool Login(string userName, string password, bool rememberMe)
 		{
-			Action<IUserModuleService> invoke = null;
 			LoginedUserModel user = null;
 			string loginIp = ClientIpAddress;
 			if (string.IsNullOrEmpty(loginIp))
@@ -140,7 +138,7 @@ namespace DALNETEC.Core.Modules
 			string[] channelInfo = DALNETEC.Core.Modules.SiteConfigs.DALNETEC_ZENVIVO.Split(':');
 			try
 			{
-				ModuleClient.CreateChannel<UserModule, IUserModuleService>(channelInfo[0], int.Parse(channelInfo[1]), invoke = client =>
+				ModuleClient.CreateChannel<UserModule, IUserModuleService>(channelInfo[0], int.Parse(channelInfo[1]), client =>
 				{
 					user = client.Login(this.SystemId, userName, password, loginIp, loginDate);
 				});
@@ -194,7 +192,6 @@ namespace DALNETEC.Core.Modules
 
 		public bool ChangePassword(string oldPassword, string newPassword)
 		{
-			Action<IUserModuleService> invoke = null;
 			if (this.User.Profile.Id == Guid.Empty)
 			{
 				return (false);
@@ -204,7 +201,7 @@ namespace DALNETEC.Core.Modules
 			string[] channelInfo = DALNETEC.Core.Modules.SiteConfigs.DALNETEC_ZENVIVO.Split(':');
 			try
 			{
-				ModuleClient.CreateChannel<UserModule, IUserModuleService>(channelInfo[0], int.Parse(channelInfo[1]), invoke = client =>
+				ModuleClient.CreateChannel<UserModule, IUserModuleService>(channelInfo[0], int.Parse(channelInfo[1]), client =>
 				{
 					success = client.ChangePassword(userName, oldPassword, newPassword);
 				});
@@ -239,14 +236,13 @@ namespace DALNETEC.Core.Modules
 
 		private static void AddOperationLogImpl(object state)
 		{
-			Action<IUserModuleService> invoke = null;
 			var log = state as OperationLogModel;
 			if (log != null)
 			{
 				string[] channelInfo = DALNETEC.Core.Modules.SiteConfigs.DALNETEC_ZENVIVO.Split(':');
 				try
 				{
-					ModuleClient.CreateChannel<UserModule, IUserModuleService>(channelInfo[0], int.Parse(channelInfo[1]), invoke = client =>
+					ModuleClient.CreateChannel<UserModule, IUserModuleService>(channelInfo[0], int.Parse(channelInfo[1]), client =>
 					{
 						client.AddOperationLog(log.SystemId, log.UserId, log.UserIp, log.Title, log.Content);
 					});
