@@ -383,25 +383,25 @@ namespace DALNETEC.Core.Modules
 					throw (new Exception("DisplayStyle of permission code \"" + permissionCode + "\" is not TreeView."));
 				}
 
-				List<T> ret2 = null;
+				List<T> checkedValues = null;
 				if (string.IsNullOrEmpty(model.Value))
 				{
-					ret2 = new List<T>();
+					checkedValues = new List<T>();
 				}
 				else
 				{
-					List<T> tempList = new List<T>();
+					List<T> values = new List<T>();
 					foreach (string rowValue in model.Value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 					{
-						tempList.Add(rowValue.StringTo<T>());
+						values.Add(rowValue.StringTo<T>());
 					}
 					if (rectifyValues == null)
 					{
 						rectifyValues = v => v;
 					}
-					ret2 = rectifyValues(tempList);
+					checkedValues = rectifyValues(values);
 				}
-				return (ret2);
+				return (checkedValues);
 			});
 			return ((List<T>)ret);
 		}
