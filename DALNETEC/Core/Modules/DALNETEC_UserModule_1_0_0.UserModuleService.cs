@@ -166,30 +166,30 @@ namespace DALNETEC.Core.Modules
         {
             if (string.IsNullOrEmpty(fromJsonData))
                 fromJsonData = "{}";
-            var dic = ObjectSerializer.ConvertFromJsonStringEx<Dictionary<string, PermissionValueModel>>(fromJsonData);
-            foreach (var p in dic)
+            var from = ObjectSerializer.ConvertFromJsonStringEx<Dictionary<string, PermissionValueModel>>(fromJsonData);
+            foreach (var p in from)
             {
-                PermissionValueModel from;
-                if (to.TryGetValue(p.Key, out from))
+                PermissionValueModel itemTo;
+                if (to.TryGetValue(p.Key, out itemTo))
                 {
-                    switch (from.DisplayStyle)
+                    switch (itemTo.DisplayStyle)
                     {
                         case PermissionItemDisplayStyle.Checkbox:
-                            if (from.Value.ToLower() == "false")
-                                from.Value = p.Value.Value;
+                            if (itemTo.Value.ToLower() == "false")
+                                itemTo.Value = p.Value.Value;
                             break;
                         case PermissionItemDisplayStyle.MultiEnum:
                             var toSave = new HashSet<string>();
                             string tempString;
-                            from.Value.Split(',').ForEach(s => { if ((tempString = s.Trim()) != String.Empty) toSave.Add(tempString); });
+                            itemTo.Value.Split(',').ForEach(s => { if ((tempString = s.Trim()) != String.Empty) toSave.Add(tempString); });
                             var toRemove = new HashSet<string>();
                             p.Value.Value.Split(',').ForEach(s => { if ((tempString = s.Trim()) != String.Empty) toSave.Add(tempString); });
-                            from.Value = String.Join(",", toSave.Union(toRemove).ToArray());
+                            itemTo.Value = String.Join(",", toSave.Union(toRemove).ToArray());
                             break;
                         default:
                             throw new Exception("Unknown PermissionItemDisplayStyle.");
                     }
-                    to[p.Key] = from;
+                    to[p.Key] = itemTo;
                 }
                 else
                     to.Add(p.Key, p.Value);
