@@ -139,13 +139,13 @@ namespace DALNETEC.Core.Modules
                 foreach (var item in roles)
                     UnionPermissions(permissions, item.PermissionJsonData);
 
-                var up = DataProviderManager.Get<IUserPermissionProvider>().GetByUserIdAndSystemId(user.Id, system.Id);
-                if (up.UserId == user.Id && up.SystemId == system.Id)
-                    UnionPermissions(permissions, up.PermissionJsonData);
+                var userPermission = DataProviderManager.Get<IUserPermissionProvider>().GetByUserIdAndSystemId(user.Id, system.Id);
+                if (userPermission.UserId == user.Id && userPermission.SystemId == system.Id)
+                    UnionPermissions(permissions, userPermission.PermissionJsonData);
 
-                var tup = DataProviderManager.Get<IUserTempPermissionProvider>().GetByUserIdAndSystemId(user.Id, system.Id);
-                if (tup.UserId == user.Id && tup.SystemId == system.Id)
-                    UnionPermissions(permissions, tup.PermissionJsonData);
+                var userTempPermission = DataProviderManager.Get<IUserTempPermissionProvider>().GetByUserIdAndSystemId(user.Id, system.Id);
+                if (userTempPermission.UserId == user.Id && userTempPermission.SystemId == system.Id)
+                    UnionPermissions(permissions, userTempPermission.PermissionJsonData);
 
                 return new LoginedUserModel
                 {
