@@ -68,8 +68,7 @@ namespace DALNETEC.Core.Modules
         {
             try
             {
-                bool isAdded = DataProviderManager.Get<IOperationLogProvider>().Add(systemId, userId, userIp, title, content);
-                return isAdded;
+                return DataProviderManager.Get<IOperationLogProvider>().Add(systemId, userId, userIp, title, content);
             }
             catch (Exception ex)
             {
