@@ -26,14 +26,14 @@ namespace DALNETEC.Core.Modules
             user = context.Session[UserKey];
             if (user == null)
             {
-                IDictionary<string, string> dict;
+                IDictionary<string, string> cookieValues;
                 string salt;
                 string userName;
                 string password;
-                dict = CookieHelper.GetValues(UserKey);
-                if (dict.TryGetValue(SaltKey, out salt) &&
-                    dict.TryGetValue(UserNameKey, out userName) &&
-                    dict.TryGetValue(PasswordKey, out password))
+                cookieValues = CookieHelper.GetValues(UserKey);
+                if (cookieValues.TryGetValue(SaltKey, out salt) &&
+                    cookieValues.TryGetValue(UserNameKey, out userName) &&
+                    cookieValues.TryGetValue(PasswordKey, out password))
                 {
                     salt = SiteUtils.AESDecrypt(salt);
                     userName = SiteUtils.AESDecrypt(userName, salt);
@@ -88,7 +88,7 @@ namespace DALNETEC.Core.Modules
             if (user != null && context != null)
             {
                 context.Session[UserKey] = user;
-                var dict = new Dictionary<string, object>
+                var cookieValues = new Dictionary<string, object>
                 {
                     { SaltKey,     SiteUtils.AESEncrypt(user.Profile.PasswordSalt) },
                     { UserNameKey, SiteUtils.AESEncrypt(userName, user.Profile.PasswordSalt) },
@@ -97,7 +97,7 @@ namespace DALNETEC.Core.Modules
                 var expires = rememberMe ?
                     TimeSpan.FromDays(7) :
                     CookieHelper.InBrowserProcess;
-                CookieHelper.SetValues(SiteConfigs.DALNETEC_CookieDomain, UserKey, dict, expires);
+                CookieHelper.SetValues(SiteConfigs.DALNETEC_CookieDomain, UserKey, cookieValues, expires);
             }
 
             return user != null;
