@@ -466,18 +466,18 @@ namespace Dalnetec.SingleSignOn
                 }
                 else
                 {
-                    var ret2 = new List<T>();
+                    var parsedValues = new List<T>();
                     var strArr = permissionValue.Value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var str in strArr)
                     {
-                        ret2.Add(str.StringTo<T>());
+                        parsedValues.Add(str.StringTo<T>());
                     }
 
                     if (alterValues == null)
                     {
                         alterValues = v => v;
                     }
-                    values = alterValues(ret2);
+                    values = alterValues(parsedValues);
                 }
 
                 return values;
