@@ -13,7 +13,6 @@ namespace Dalnetec.Data
         {
             TProvider ret;
             Type t = typeof(TProvider);
-            string providerName = t.FullName;
             // Drops the interface's first character, so IUserProvider maps to
             // "<assembly>.UserProvider" in the configured assembly.
             string providerType = ZenvivoConfigs.Dalnetec_Db_Provider + "." + t.Name.Substring(1);
