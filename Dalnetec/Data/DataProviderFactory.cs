@@ -21,12 +21,12 @@ namespace Dalnetec.Data
             {
                 // CreateInstance returns null when the type is missing; that fails here like a
                 // load or cast failure, so no null provider is cached.
-                var obj = Assembly.Load(ZenvivoConfigs.Dalnetec_Db_Provider).CreateInstance(providerType);
-                if (obj == null)
+                var instance = Assembly.Load(ZenvivoConfigs.Dalnetec_Db_Provider).CreateInstance(providerType);
+                if (instance == null)
                 {
                     throw new TypeLoadException("Type " + providerType + " is not found.");
                 }
-                ret = (TProvider)obj;
+                ret = (TProvider)instance;
             }
             catch (Exception ex)
             {
