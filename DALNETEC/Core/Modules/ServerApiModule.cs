@@ -22,7 +22,7 @@ namespace DALNETEC.Core.Modules
         {
             var config = ModuleManager.ModuleHost.GetConfig();
             var connectIp = ChannelContext.GetCurrentRemoteEndpointAddress(true);
-            var remotePort = ChannelContext.GetCurrentRemoteEndpointAddress(false);
+            var remoteEndpointAddress = ChannelContext.GetCurrentRemoteEndpointAddress(false);
             var allowedConnectIps = config["ServerApiModuleAllowedConnectIpSet"];
 
             if (allowedConnectIps != "*")
