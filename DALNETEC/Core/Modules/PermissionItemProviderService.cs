@@ -4,7 +4,7 @@ using DALNETEC.Core;
 using DALNETEC.Core.Data;
 using DALNETEC.Core.Data.IProvider;
 using DALNETEC.Core.Models;
-using logger = DALNETEC.Core.LogManager.Logger;
+using Logger = DALNETEC.Core.LogManager.Logger;
 using Module = KudySharp.Frameworks.ModuleFramework.ModuleAttribute;
 
 namespace DALNETEC.Core.Modules
@@ -15,7 +15,7 @@ namespace DALNETEC.Core.Modules
     /// </summary>
     public sealed class PermissionItemProviderService : IPermissionItemProvider
     {
-        private static logger logger = LogManager.GetCurrentClassLogger();
+        private static Logger logger = LogManager.GetCurrentClassLogger();
 
         public bool Add(Guid permissionGroupId, string code, string displayName, PermissionItemDisplayStyle displayStyle, string jsonDataUrl, string jsonDataConst)
         {
