@@ -34,8 +34,8 @@ namespace DALNETEC.Core
                 {
                     // A missing key means false. Utils.StringToBool decides how other strings are
                     // parsed.
-                    string temporary = ConfigurationManager.AppSettings["DALNETEC.ShowFriendlyErrorPage"] ?? "false";
-                    _DALNETEC_ShowFriendlyErrorPage = Utils.StringToBool(temporary);
+                    string value = ConfigurationManager.AppSettings["DALNETEC.ShowFriendlyErrorPage"] ?? "false";
+                    _DALNETEC_ShowFriendlyErrorPage = Utils.StringToBool(value);
                 }
                 return _DALNETEC_ShowFriendlyErrorPage.Value;
             }
