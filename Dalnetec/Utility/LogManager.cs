@@ -23,7 +23,7 @@ namespace Dalnetec.Utility
             public static readonly string Indent = "   "; // 3 spaces
 
             /// <summary>
-            /// Indexed by position. No code shown here reads it.
+            /// Indexed by position. Nothing in this project reads it.
             /// </summary>
             public static readonly ConsoleColor[] ConsoleColors =
             {
